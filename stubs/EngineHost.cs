@@ -1,0 +1,388 @@
+// Stand-in for the Unity engine's player loop (UnityEngine): the frame loop, lifecycle calls,
+// coroutines, destruction, scenes and prefabs, run headless on simulated time. EngineHost holds the
+// few calls the start program and tests need that Unity has no name for.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        public const float FrameTime = 1f / 30f;
+        public static readonly List<string> Logs = new List<string>();
+
+        internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
+        internal static readonly List<Component> s_Components = new List<Component>();
+        internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        internal static readonly List<KeyValuePair<float, Action>> s_Invokes = new List<KeyValuePair<float, Action>>();
+        static readonly List<KeyValuePair<float, Object>> s_DestroyQueue = new List<KeyValuePair<float, Object>>();
+        static readonly List<Component> s_Pending = new List<Component>();
+        static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Func<GameObject>> s_Prefabs = new Dictionary<string, Func<GameObject>>();
+        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly object s_NextFrame = new object();
+        static int s_BuildDepth;
+        static string s_PendingScene;
+        internal static string s_SceneName = "";
+
+        public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+
+        public static void RegisterPrefab(string name, Func<GameObject> build) { s_Prefabs[name] = build; }
+
+        /// <summary>Forgets every object and all engine state, and sets the asset and save folders.</summary>
+        public static void Setup(string streamingAssets, string persistentData)
+        {
+            foreach (var c in s_Components) c.m_Destroyed = true;
+            foreach (var g in s_GameObjects) g.m_Destroyed = true;
+            s_Components.Clear();
+            s_GameObjects.Clear();
+            s_Coroutines.Clear();
+            s_Invokes.Clear();
+            s_DestroyQueue.Clear();
+            s_Pending.Clear();
+            s_PendingScene = null;
+            s_SceneName = "";
+            Logs.Clear();
+            Time.time = 0;
+            Time.frameCount = 0;
+            Application.streamingAssetsPath = streamingAssets;
+            Application.persistentDataPath = persistentData;
+            Screen.width = 768;
+            Screen.height = 1136;
+            AudioListener.volume = 1;
+            Input.Reset();
+            EventSystems.EventSystem.current = new EventSystems.EventSystem();
+            PlayerPrefs.Load();
+        }
+
+        public static void LoadScene(string name)
+        {
+            Action build;
+            if (!s_Scenes.TryGetValue(name, out build))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
+                return;
+            }
+            foreach (var g in s_GameObjects.Where(g => g.transform.parent == null && !g.m_DontDestroy).ToList())
+            {
+                DestroyNow(g);
+            }
+            s_SceneName = name;
+            Build(() => { build(); return 0; });
+        }
+
+        internal static void RequestScene(string name)
+        {
+            if (s_Scenes.ContainsKey(name)) s_PendingScene = name;
+            else LoadScene(name);
+        }
+
+        public static void PointerDown(Vector2 screen) { Input.s_Position = screen; Input.s_PendingDown = true; }
+
+        public static void PointerMove(Vector2 screen) { Input.s_Position = screen; }
+
+        public static void PointerUp() { Input.s_PendingUp = true; }
+
+        public static void Run(float seconds)
+        {
+            for (int i = 0, n = (int)Math.Round(seconds / FrameTime); i < n; i++) Step();
+        }
+
+        public static void Step()
+        {
+            Input.BeginFrame();
+            Safe(() => EventSystems.EventSystem.current.Process());
+            var behaviours = s_Components.OfType<MonoBehaviour>().ToList();
+            foreach (var b in behaviours.Where(b => b.m_Awoken && !b.m_Started && b.isActiveAndEnabled).ToList())
+            {
+                b.m_Started = true;
+                Call(b, "Start");
+            }
+            foreach (var b in behaviours.Where(b => b.m_Started)) if (b.isActiveAndEnabled) Call(b, "Update");
+            RunCoroutines(false);
+            foreach (var inv in s_Invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList())
+            {
+                s_Invokes.Remove(inv);
+                Safe(inv.Value);
+            }
+            foreach (var b in behaviours.Where(b => b.m_Started)) if (b.isActiveAndEnabled) Call(b, "LateUpdate");
+            RunCoroutines(true);
+            foreach (var d in s_DestroyQueue.Where(d => d.Key <= Time.time + 1e-4f).ToList())
+            {
+                s_DestroyQueue.Remove(d);
+                DestroyNow(d.Value);
+            }
+            if (s_PendingScene != null)
+            {
+                var scene = s_PendingScene;
+                s_PendingScene = null;
+                LoadScene(scene);
+            }
+            Time.time += FrameTime;
+            Time.frameCount++;
+        }
+
+        static void Safe(Action a)
+        {
+            try
+            {
+                a();
+            }
+            catch (Exception e)
+            {
+                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+            }
+        }
+
+        internal static MethodInfo FindMethod(Type type, string name, int args)
+        {
+            var key = type.FullName + "." + name + "/" + args;
+            MethodInfo m;
+            if (s_Methods.TryGetValue(key, out m)) return m;
+            for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
+            }
+            s_Methods[key] = m;
+            return m;
+        }
+
+        internal static void Call(Component c, string name)
+        {
+            var m = FindMethod(c.GetType(), name, 0);
+            if (m == null) return;
+            Safe(() =>
+            {
+                var r = m.Invoke(c, null) as IEnumerator;
+                if (r != null) ((MonoBehaviour)c).StartCoroutine(r);
+            });
+        }
+
+        internal static void ComponentAdded(Component c)
+        {
+            if (s_BuildDepth > 0)
+            {
+                c.m_Pending = true;
+                s_Pending.Add(c);
+            }
+            else if (c.gameObject.activeInHierarchy)
+            {
+                Awaken(c);
+            }
+        }
+
+        static void Awaken(Component c)
+        {
+            c.m_Awoken = true;
+            if (c is MonoBehaviour) Call(c, "Awake");
+            var b = c as Behaviour;
+            if (b != null && b.isActiveAndEnabled) Call(b, "OnEnable");
+        }
+
+        internal static T Build<T>(Func<T> build)
+        {
+            s_BuildDepth++;
+            T result;
+            try
+            {
+                result = build();
+            }
+            finally
+            {
+                s_BuildDepth--;
+            }
+            if (s_BuildDepth == 0)
+            {
+                var pending = s_Pending.ToList();
+                s_Pending.Clear();
+                foreach (var c in pending) c.m_Pending = false;
+                foreach (var c in pending)
+                {
+                    if (!c.m_Destroyed && !c.m_Awoken && c.gameObject.activeInHierarchy) Awaken(c);
+                }
+            }
+            return result;
+        }
+
+        internal static GameObject Instantiate(GameObject original, Transform parent)
+        {
+            if (ReferenceEquals(original, null) || original.m_PrefabBuilder == null)
+            {
+                throw new ArgumentException("The Object you want to instantiate is null or not a prefab.");
+            }
+            return Build(() =>
+            {
+                var go = original.m_PrefabBuilder();
+                if (parent != null) go.transform.SetParent(parent, false);
+                return go;
+            });
+        }
+
+        /// <summary>Runs the lifecycle calls after go's activeInHierarchy may have changed from was.</summary>
+        internal static void HierarchyChanged(GameObject go, bool was)
+        {
+            bool now = go.activeInHierarchy;
+            if (was == now) return;
+            foreach (var c in Subtree(go.transform, true))
+            {
+                if (c.m_Pending || c.m_Destroyed) continue;
+                var b = c as Behaviour;
+                if (now)
+                {
+                    if (!c.m_Awoken) Awaken(c);
+                    else if (b != null && b.isActiveAndEnabled) Call(b, "OnEnable");
+                }
+                else if (c.m_Awoken && b != null && b.enabled)
+                {
+                    Call(b, "OnDisable");
+                    foreach (var co in s_Coroutines.Where(x => x.m_Owner == (object)c)) co.m_Done = true;
+                }
+            }
+        }
+
+        // Components of t and of its descendants that are active in themselves, t's own always.
+        static List<Component> Subtree(Transform t, bool self)
+        {
+            var list = new List<Component>();
+            if (!self && !t.gameObject.m_ActiveSelf) return list;
+            list.AddRange(t.gameObject.m_Components);
+            foreach (var c in t.m_Children.ToList()) list.AddRange(Subtree(c, false));
+            return list;
+        }
+
+        internal static void QueueDestroy(Object o, float t)
+        {
+            s_DestroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, o));
+        }
+
+        internal static void DestroyNow(Object o)
+        {
+            if (!o) return;
+            var go = o as GameObject;
+            var comp = o as Component;
+            if (go != null)
+            {
+                if (go.activeInHierarchy)
+                {
+                    go.m_ActiveSelf = false;
+                    HierarchyChanged(go, true);
+                }
+                var all = new List<Component>();
+                Collect(go.transform, all);
+                foreach (var c in all.Where(c => c.m_Awoken && c is MonoBehaviour)) Call(c, "OnDestroy");
+                foreach (var c in all)
+                {
+                    c.m_Destroyed = true;
+                    c.gameObject.m_Destroyed = true;
+                    s_Components.Remove(c);
+                    s_GameObjects.Remove(c.gameObject);
+                }
+                var p = go.transform.parent;
+                if (p != null) p.m_Children.Remove(go.transform);
+            }
+            else if (comp != null && !(comp is Transform))
+            {
+                var b = comp as Behaviour;
+                if (b != null && b.m_Awoken && b.isActiveAndEnabled) Call(b, "OnDisable");
+                if (comp.m_Awoken && comp is MonoBehaviour) Call(comp, "OnDestroy");
+                comp.m_Destroyed = true;
+                comp.gameObject.m_Components.Remove(comp);
+                s_Components.Remove(comp);
+            }
+            else
+            {
+                o.m_Destroyed = true;
+            }
+        }
+
+        static void Collect(Transform t, List<Component> all)
+        {
+            all.AddRange(t.gameObject.m_Components);
+            foreach (var c in t.m_Children) Collect(c, all);
+        }
+
+        internal static void Advance(Coroutine co)
+        {
+            while (!co.m_Done)
+            {
+                var top = co.m_Stack.Peek();
+                bool moved = false;
+                Safe(() => moved = top.MoveNext());
+                if (!moved)
+                {
+                    co.m_Stack.Pop();
+                    if (co.m_Stack.Count == 0) co.m_Done = true;
+                    continue;
+                }
+                var y = top.Current;
+                var wait = y as WaitForSeconds;
+                var custom = y as CustomYieldInstruction;
+                var inner = y as Coroutine;
+                if (wait != null)
+                {
+                    co.m_WaitUntil = Time.time + wait.m_Seconds;
+                }
+                else if (custom != null)
+                {
+                    if (!custom.keepWaiting) continue;
+                }
+                else if (inner != null)
+                {
+                    if (inner.m_Done) continue;
+                }
+                else if (y is IEnumerator)
+                {
+                    co.m_Stack.Push((IEnumerator)y);
+                    continue;
+                }
+                co.m_Wait = y ?? s_NextFrame;
+                if (!(y is YieldInstruction) && !(y is CustomYieldInstruction)) co.m_Wait = s_NextFrame;
+                return;
+            }
+        }
+
+        static bool Ready(Coroutine co, bool endOfFrame)
+        {
+            var w = co.m_Wait;
+            if (w is WaitForEndOfFrame) return endOfFrame;
+            if (endOfFrame) return false;
+            if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil - 1e-4f;
+            if (w is Coroutine) return ((Coroutine)w).m_Done;
+            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
+            return true;
+        }
+
+        static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (var co in s_Coroutines.ToList())
+            {
+                if (co.m_Done) continue;
+                if (!co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy) co.m_Done = true;
+                else if (Ready(co, endOfFrame)) Advance(co);
+            }
+            s_Coroutines.RemoveAll(c => c.m_Done);
+        }
+
+        /// <summary>Every transform in drawing order: roots in creation order, children depth first.</summary>
+        internal static Dictionary<Transform, int> DrawOrder()
+        {
+            var order = new Dictionary<Transform, int>();
+            foreach (var g in s_GameObjects.Where(g => g.transform.parent == null).ToList()) Number(g.transform, order);
+            return order;
+        }
+
+        static void Number(Transform t, Dictionary<Transform, int> order)
+        {
+            order[t] = order.Count;
+            foreach (var c in t.m_Children) Number(c, order);
+        }
+
+        public static string SceneName { get { return s_SceneName; } }
+    }
+}
