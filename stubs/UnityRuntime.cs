@@ -279,6 +279,7 @@ namespace UnityEngine
     {
         readonly string m_Path;
         readonly int m_Width, m_Height;
+        readonly int m_Frame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -308,7 +309,8 @@ namespace UnityEngine
         static int Big(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
 
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
+        // As a download, it is done from the next frame on.
+        public bool isDone { get { return Time.frameCount > m_Frame; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public Texture2D texture

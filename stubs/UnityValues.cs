@@ -51,60 +51,31 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
     }
 
+    /// <summary>A rotation about z alone, as the game is 2D.</summary>
     public struct Quaternion
     {
-        public float x, y, z, w;
-        public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-
-        // Unity's order: z, then x, then y.
-        public static Quaternion Euler(float ex, float ey, float ez)
-        {
-            return Axis(0, 1, 0, ey) * Axis(1, 0, 0, ex) * Axis(0, 0, 1, ez);
-        }
-
+        float m_Z;
+        public static Quaternion identity { get { return new Quaternion(); } }
+        public static Quaternion Euler(float x, float y, float z) { return new Quaternion { m_Z = z }; }
         public static Quaternion Euler(Vector3 e) { return Euler(e.x, e.y, e.z); }
-
-        static Quaternion Axis(float ax, float ay, float az, float deg)
-        {
-            float h = deg * Mathf.Deg2Rad * 0.5f, s = (float)Math.Sin(h);
-            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
-        }
+        public static Quaternion Inverse(Quaternion q) { return Euler(0, 0, -q.m_Z); }
 
         public Vector3 eulerAngles
         {
             get
             {
-                float sx = 2 * (w * x - y * z);
-                float ex = Math.Abs(sx) >= 1 ? Math.Sign(sx) * 90f : (float)Math.Asin(sx) * Mathf.Rad2Deg;
-                float ey = (float)Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y)) * Mathf.Rad2Deg;
-                float ez = (float)Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
-                return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+                float a = m_Z % 360f;
+                if (a < 0) a += 360f;
+                return new Vector3(0, 0, a > 360f - 1e-4f ? 0 : a);
             }
         }
 
-        static float Wrap(float a)
-        {
-            a %= 360f;
-            if (a < -1e-4f) a += 360f;
-            return a < 1e-4f || a > 360f - 1e-4f ? 0f : a;
-        }
-
-        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
+        public static Quaternion operator *(Quaternion a, Quaternion b) { return Euler(0, 0, a.m_Z + b.m_Z); }
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
-            var r = q * new Quaternion(v.x, v.y, v.z, 0) * Inverse(q);
-            return new Vector3(r.x, r.y, r.z);
+            float r = q.m_Z * Mathf.Deg2Rad, c = (float)Math.Cos(r), s = (float)Math.Sin(r);
+            return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
         }
     }
 

@@ -52,8 +52,9 @@ public class Level2Tests
             EngineHost.Step();
             if (ui.proBar.progress != before)
             {
+                EngineHost.Step();
                 seen.Add(frames + " " + ui.proBar.progress.ToString("F1") + " " + stone.sprite.name);
-                frames = 0;
+                frames = 1;
             }
         }
         Assert.Equal(new[] { "81 0.4 Level2/stone/stone_2_2.png", "81 0.6 Level2/stone/stone_2_3.png",
