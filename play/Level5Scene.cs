@@ -1,8 +1,9 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-/// <summary>The Level5 (party decoration) scene and its DecoraLightPopup and FloorPaintPopup, as the inspector would hold them.</summary>
+/// <summary>The Level5 (party decoration) scene and its DecoraLightPopup and FloorPaintPopup.</summary>
 public static class Level5Scene
 {
     public static void Register()
@@ -15,92 +16,97 @@ public static class Level5Scene
     static void Scene()
     {
         var canvas = Build.Scene();
-        var room = Build.Go("Room");
-        var view = room.AddComponent<PartyDecoaViewController>();
-        view.bg = Build.Sprite("Bg", room.transform, 0, 0);
-        view.bgColorSprite = Sprite("BgColor", room.transform, 0, -3);
-        view.bgPaintSprite = Build.Sprite("BgPaint", room.transform, 0, -3);
-        view.bgUp = Build.Sprite("BgUp", room.transform, 0, 2);
-        var floor = Build.Go("Floor", room.transform, 0.5f, -3).AddComponent<BoxCollider2D>();
-        floor.size = new Vector2(5, 2);
+        var r = Build.Go("Room").transform;
+        var v = r.gameObject.AddComponent<PartyDecoaViewController>();
+        SpriteRenderer S(string n, float x, float y, bool fx = false)
+        {
+            var sr = Build.Sprite(n, r, x, y);
+            if (fx) P("Particle", sr.transform);
+            return sr;
+        }
+        v.bg = S("Bg", 0, 0);
+        v.bgColorSprite = S("BgColor", 0, -3, true);
+        v.bgPaintSprite = S("BgPaint", 0, -3);
+        v.bgUp = S("BgUp", 0, 2);
+        var floor = Build.Sprite("Floor", r, 0.5f, -3, 5, 2).GetComponent<Collider2D>();
         for (int i = 0; i < 4; i++) Build.Go("P" + i, floor.transform, i < 2 ? -2 : 2, i % 3 == 0 ? 0.7f : -0.7f);
-        view.rubbish1 = Build.Sprite("Rubbish_1", room.transform, 0.5f, -1.5f, 1.2f, 1);
-        view.rubbish2 = Build.Sprite("Rubbish_2", room.transform, 2.2f, -3.2f, 1.2f, 1);
-        view.rubbish3 = Build.Sprite("Rubbish_3", room.transform, -0.8f, -3.8f, 1.2f, 1);
-        view.flower1 = Sprite("Flower1", room.transform, -2, 1.4f);
-        view.flower2 = Sprite("Flower2", room.transform, 2.5f, 1.4f);
-        var lights = Build.Go("Lights", room.transform, 0, 4).transform;
-        Particle("Sparkle", lights);
-        view.lightLAnim = Build.Go("LightLAnim", lights, -2, 0).AddComponent<Animator>();
-        view.lightRAnim = Build.Go("LightRAnim", lights, 2, 0).AddComponent<Animator>();
-        view.lightLAnim.enabled = view.lightRAnim.enabled = false;
-        view.lightL = Build.Sprite("LightL", view.lightLAnim.transform, 0, 0);
-        view.lightR = Build.Sprite("LightR", view.lightRAnim.transform, 0, 0);
-        view.decoraLight1 = Sprite("DecoraLight1", room.transform, -1.5f, 3);
-        view.decoraLight2 = Build.Sprite("DecoraLight2", room.transform, 1.5f, 3);
-        view.anim = Build.Go("Anim", room.transform, 0, -1).AddComponent<Spine.Unity.SkeletonAnimation>();
+        v.rubbish1 = Build.Sprite("Rubbish_1", r, 0.5f, -1.5f, 1.2f, 1);
+        v.rubbish2 = Build.Sprite("Rubbish_2", r, 2.2f, -3.2f, 1.2f, 1);
+        v.rubbish3 = Build.Sprite("Rubbish_3", r, -0.8f, -3.8f, 1.2f, 1);
+        v.flower1 = S("Flower1", -2, 1.4f, true);
+        v.flower2 = S("Flower2", 2.5f, 1.4f, true);
+        var lights = Build.Go("Lights", r, 0, 4).transform;
+        P("Sparkle", lights);
+        v.lightLAnim = Build.Go("LightLAnim", lights, -2).AddComponent<Animator>();
+        v.lightRAnim = Build.Go("LightRAnim", lights, 2).AddComponent<Animator>();
+        v.lightLAnim.enabled = v.lightRAnim.enabled = false;
+        v.lightL = Build.Sprite("LightL", v.lightLAnim.transform, 0, 0);
+        v.lightR = Build.Sprite("LightR", v.lightRAnim.transform, 0, 0);
+        v.decoraLight1 = S("DecoraLight1", -1.5f, 3, true);
+        v.decoraLight2 = S("DecoraLight2", 1.5f, 3);
+        v.anim = Build.Go("Anim", r, 0, -1).AddComponent<Spine.Unity.SkeletonAnimation>();
 
-        var uiRoot = Build.Ui("UI", canvas, 0, 0, 768, 1136);
-        var ui = Build.Add<PartyDecoaUIController>(uiRoot);
-        var left = Build.Ui("Left", uiRoot, -384);
-        var top = Build.Ui("Top", uiRoot, 0, 568);
-        ui.btnHome = Build.Image("btnHome", top, -300, 60).rectTransform;
-        ui.btnStore = Build.Image("btnStore", top, -180, 60).rectTransform;
-        ui.btnMoregame = Build.Image("btnMoregame", top, -300, 60).rectTransform;
-        Button progress = null;
-        progress = Build.Button("btnProgress", Build.Ui("Right", uiRoot, 384), 88, 508, () => ui.ShowChecklistPopup(progress.transform));
-        ui.btnProgress = (RectTransform)progress.transform;
+        // Top, Right and Left stand for the anchors the buttons and bars move against.
+        var u = Build.Ui("UI", canvas, 0, 0, 768, 1136);
+        var ui = Build.Add<PartyDecoaUIController>(u);
+        var top = Build.Ui("Top", u, 0, 568);
+        ui.btnHome = Build.Ui("btnHome", top, -300, 60);
+        ui.btnStore = Build.Ui("btnStore", top, -180, 60);
+        ui.btnMoregame = Build.Ui("btnMoregame", top, -300, 60);
+        var pr = ui.btnProgress = Build.Ui("btnProgress", Build.Ui("Right", u, 384), 88, 508);
+        Build.Add<Button>(Build.Add<Image>(pr)).onClick.AddListener(() => ui.ShowChecklistPopup(pr));
+        var left = Build.Ui("Left", u, -384);
         var bar = ui.firstBar = Build.Ui("FirstBar", left, -90, 0, 140, 1000);
         Build.Image("Rope", bar, 0, 0, 20, 1000).raycastTarget = false;
-        var tool1 = Tool(Build.Image("Tool1", bar, 0, 340, 120, 120), new Collider2D[] { view.rubbish1.GetComponent<Collider2D>(), view.rubbish2.GetComponent<Collider2D>(), view.rubbish3.GetComponent<Collider2D>() }, view.OnTool1HoverRubbish);
-        Particle("Particle", tool1.transform);
+        var rubbish = new[] { v.rubbish1, v.rubbish2, v.rubbish3 }.Select(s => s.GetComponent<Collider2D>()).ToArray();
+        P("Particle", Tool(Build.Image("Tool1", bar, 0, 340, 120, 120), rubbish, v.OnTool1HoverRubbish).transform);
         Build.Button("BtnFlower", bar, 0, 170, () => ui.ShowSecondBar(ui.flowerIcons), 120, 120);
-        Button deco = null;
-        deco = Build.Button("BtnDecoraLight", bar, 0, 0, () => ui.ShowDecoraLightPopup(deco.transform), 120, 120);
-        Tool(Build.Image("Tool4", bar, 0, -170, 120, 120), new Collider2D[] { floor }, view.OnTool4Hover);
+        var deco = Build.Ui("BtnDecoraLight", bar, 0, 0, 120, 120);
+        Build.Add<Button>(Build.Add<Image>(deco)).onClick.AddListener(() => ui.ShowDecoraLightPopup(deco));
+        Tool(Build.Image("Tool4", bar, 0, -170, 120, 120), new[] { floor }, v.OnTool4Hover);
         Build.Button("BtnLightColor", bar, 0, -340, () => ui.ShowSecondBar(ui.lightColorIcons), 120, 120);
         ui.secondBar = Build.Image("SecondBar", left, -120, 0, 150, 1136).rectTransform;
         Build.Ui("Content", Build.Ui("Viewport", Build.Ui("ScrollBar", ui.secondBar)));
         Build.Button("BtnBack", ui.secondBar, 0, -515, () => ui.HideSecondBar(), 80, 80);
-        ui.flowerIcons = Icons("FlowerIcons", uiRoot, "Flower_", 1, 9, 2, view.ChangeFlower, null, false);
-        ui.lightColorIcons = Icons("LightColorIcons", uiRoot, "Color_", 1, 10, 0, view.ChangeLightColor, null, false);
+        ui.flowerIcons = Icons("FlowerIcons", u, "Flower_", 1, 9, 2, v.ChangeFlower, null);
+        ui.lightColorIcons = Icons("LightColorIcons", u, "Color_", 1, 10, 0, v.ChangeLightColor, null);
 
-        view.talkController = FrameworkPrefabs.Talk(canvas);
-        view.btnSkip = Build.Button("btnSkip", canvas, -300, -480, view.OnClickSkip, 140, 90).transform;
-        view.btnSkip.localScale = Vector3.zero;
+        v.talkController = FrameworkPrefabs.Talk(canvas);
+        v.btnSkip = Build.Button("btnSkip", canvas, -300, -480, v.OnClickSkip, 140, 90).transform;
+        v.btnSkip.localScale = Vector3.zero;
 
-        var go = Build.Go("PartyDecoaManager");
-        go.AddComponent<SpriteLayerInputManager>();
-        var m = go.AddComponent<PartyDecoaManager>();
-        m.preloadPaths = new[] { "Level5/bg.jpg", "Level5/BgUp.png", "Level5/Rubbish_1.png", "Level5/Rubbish_2.png", "Level5/Rubbish_3.png", "Level5/LV5_Anim.png" };
+        var g = Build.Go("PartyDecoaManager");
+        g.AddComponent<SpriteLayerInputManager>();
+        var m = g.AddComponent<PartyDecoaManager>();
+        m.preloadPaths = new[] { "bg.jpg", "BgUp.png", "Rubbish_1.png", "Rubbish_2.png", "Rubbish_3.png", "LV5_Anim.png" }.Select(p => "Level5/" + p).ToArray();
         m.uiController = ui;
-        m.viewController = view;
+        m.viewController = v;
         m.lv5AnimMat = new Material();
-        m.levelfinishParticle = Particle("LevelFinish", go.transform);
-        m.quanpingParticle = Particle("Quanping", go.transform);
-        m.quanpingsmallParticle = Particle("QuanpingSmall", go.transform);
-        m.togetherParticle = Particle("Together", go.transform);
-        m.replaceParticle = Particle("Replace", go.transform);
+        m.levelfinishParticle = P("LevelFinish", g.transform);
+        m.quanpingParticle = P("Quanping", g.transform);
+        m.quanpingsmallParticle = P("QuanpingSmall", g.transform);
+        m.togetherParticle = P("Together", g.transform);
+        m.replaceParticle = P("Replace", g.transform);
     }
 
     static GameObject DecoraLight()
     {
         var p = FrameworkPrefabs.Popup<DecoraLightPopupController>("DecoraLightPopup", 700, 1000);
-        p.preloadPaths = new[] { "Level5/decoalight/select/1.png", "Level5/decoalight/select/2.png", "Level5/decoalight/select/3.png", "Level5/decoalight/select/4.png" };
-        p.styles = Icons("Styles", p.container, "Style", 1, 4, 1, g => p.OnSelectSytle(g.name.Substring(5)), null, true);
-        p.bgKuang = Build.Image("BgKuang", p.container, 0, 137, 400, 400).transform;
-        p.bgKuang.gameObject.SetActive(false);
+        var c = p.container;
+        p.preloadPaths = Enumerable.Range(1, 4).Select(i => "Level5/decoalight/select/" + i + ".png").ToArray();
+        p.styles = Icons("Styles", c, "Style", 1, 4, 1, g => p.OnSelectSytle(g.name.Substring(5)), null, true);
+        p.bgKuang = Off(Build.Image("BgKuang", c, 0, 137, 400, 400));
         for (int s = 1; s <= 4; s++)
         {
-            var select = Build.Ui("Select" + s, p.container);
+            var select = Build.Ui("Select" + s, c);
             Build.Image("Bottom", select, 0, 137, 300, 300);
-            Build.Image("Top", select, 0, 137, 300, 300).gameObject.SetActive(false);
+            Off(Build.Image("Top", select, 0, 137, 300, 300));
             var slots = Build.Ui("BottomPart", select, 0, 137);
             var parts = Build.Ui("Parts", select, 0, -300);
             for (int i = 1; i <= (s == 1 ? 4 : 5); i++)
             {
                 // Every slot covers the lamp's centre; the pieces fly apart to the same layout in the tray below.
-                var slot = Build.Ui("Part" + i, slots, i < 5 ? (i % 2 * 2 - 1) * 60 : 0, i < 5 ? (i < 3 ? 60 : -60) : 0).gameObject.AddComponent<BoxCollider2D>();
+                var slot = Build.Ui("Part" + i, slots, i < 5 ? i % 2 * 120 - 60 : 0, i < 5 ? (i < 3 ? 60 : -60) : 0).gameObject.AddComponent<BoxCollider2D>();
                 slot.size = new Vector2(160, 160);
                 var part = Build.Image("Part" + i, parts, 0, 0, 80, 80);
                 part.transform.localEulerAngles = new Vector3(0, 0, 40 * i);
@@ -108,9 +114,9 @@ public static class Level5Scene
             }
             select.gameObject.SetActive(false);
         }
-        p.handTip = Build.Image("HandTip", p.container, 40, -300, 80, 80).rectTransform;
-        p.handTip.GetComponent<Image>().raycastTarget = false;
-        p.handTip.gameObject.SetActive(false);
+        var tip = Build.Image("HandTip", c, 40, -300, 80, 80);
+        tip.raycastTarget = false;
+        p.handTip = Off(tip);
         return p.gameObject;
     }
 
@@ -118,19 +124,18 @@ public static class Level5Scene
     {
         var p = FrameworkPrefabs.Popup<FloorPaintPopupController>("FloorPaintPopup", 768, 1136);
         var c = p.container;
-        // The paint area (x -244..384, y -408..468) takes no UI raycast, so sticker presses reach SpriteLayerInputManager.
+        // The paint area (x -244..384, y -408..468) takes no raycast, so SpriteLayerInputManager gets the sticker presses.
         p.GetComponent<Image>().raycastTarget = c.GetComponent<Image>().raycastTarget = false;
         p.bg = Build.Image("Bg", c, 70, 30, 628, 876);
         p.bg.raycastTarget = false;
         p.paintCanvas = Build.Add<RenderTexturePainter>(Build.Ui("PaintCanvas", c, 70, 30, 628, 876));
-        p.paintCanvas.canvasMat = new Material();
+        p.paintCanvas.canvasMat = p.maskMat = new Material();
         p.stickerContainer = Build.Ui("StickerContainer", c, -244, -408, 628, 876);
         p.rect = Build.Ui("Rect", c, 70, 30);
         Build.Ui("TopLeft", p.rect, -314, 438);
         Build.Ui("BottomRight", p.rect, 314, -438);
         p.screenShotCamera = Build.Go("ScreenShotCamera", c).AddComponent<Camera>();
         p.screenShotCamera.gameObject.SetActive(false);
-        p.maskMat = new Material();
         Build.Image("TopBar", c, 0, 518, 768, 100);
         var tools = Build.Image("LeftBar", c, -314, 0, 140, 1136).transform;
         p.secondContent = Build.Ui("Content", Build.Image("SecondBar", c, 70, -488, 628, 160).transform, 0, 0, 600, 120);
@@ -149,20 +154,17 @@ public static class Level5Scene
         return p.gameObject;
     }
 
-    /// <summary>A sprite with a particle child.</summary>
-    static SpriteRenderer Sprite(string name, Transform parent, float x, float y)
-    {
-        var sr = Build.Sprite(name, parent, x, y);
-        Particle("Particle", sr.transform);
-        return sr;
-    }
-
-    static ParticleSystem Particle(string name, Transform parent)
+    static ParticleSystem P(string name, Transform parent)
     {
         return Build.Go(name, parent).AddComponent<ParticleSystem>();
     }
 
-    /// <summary>A drag tool on img that raises hover over its targets.</summary>
+    static RectTransform Off(Image img)
+    {
+        img.gameObject.SetActive(false);
+        return img.rectTransform;
+    }
+
     static CollisionTriggerTool Tool(Image img, Collider2D[] targets, UnityAction<CollisionTriggerTool> hover)
     {
         var t = Build.Add<CollisionTriggerTool>(img);
@@ -172,8 +174,8 @@ public static class Level5Scene
         return t;
     }
 
-    /// <summary>A bar of n icons (first..), the last `locked` of them locked Full_Content, each with an optional child picture.</summary>
-    static RectTransform Icons(string name, Transform parent, string prefix, int first, int n, int locked, UnityAction<GameObject> click, string child, bool across)
+    // n icons named prefix+first.., the first `locked` locked (Full_Content), each with an optional child picture.
+    static RectTransform Icons(string name, Transform parent, string prefix, int first, int n, int locked, UnityAction<GameObject> click, string child, bool across = false)
     {
         var bar = Build.Ui(name, parent, 0, 0, across ? n * 100 : 120, across ? 120 : n * 90);
         for (int i = 0; i < n; i++)
@@ -184,11 +186,8 @@ public static class Level5Scene
             t.iapShopType = IapPopUp.IapShopType.Full_Content;
             t.onClick.AddListener(click);
             if (child != null) Build.Image(child, icon.transform, 0, 0, 60, 60).color = new Color(i * .2f % 1, 1 - i * .3f % 1, i * .45f % 1);
-            if (i >= n - locked)
-            {
-                t.isLocked = true;
-                Build.Image("Lock", icon.transform, 25, -25, 40, 40);
-            }
+            t.isLocked = i < locked;
+            if (t.isLocked) Build.Image("Lock", icon.transform, 25, -25, 40, 40);
         }
         return bar;
     }

@@ -24,16 +24,7 @@ public abstract class BasePageManager : MonoBehaviour
 
     protected virtual IEnumerator Start()
     {
-        foreach (string path in preloadPaths)
-        {
-            WWW www = new WWW(FileUtil.streamingAssetPath + path);
-            yield return www;
-            Texture2D tex = www.textureNonReadable;
-            tex.name = path;
-            loadedTexture2D[path] = tex;
-            loadedSprite[path] = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            www.Dispose();
-        }
+        yield return BaseView.LoadPictures(preloadPaths, loadedTexture2D, loadedSprite);
         Init();
         Loading loading = FindObjectOfType<Loading>();
         if (loading)
@@ -52,16 +43,7 @@ public abstract class BasePageManager : MonoBehaviour
     /// </summary>
     protected void DestroyLoaded()
     {
-        foreach (Sprite sprite in loadedSprite.Values)
-        {
-            Destroy(sprite);
-        }
-        foreach (Texture2D tex in loadedTexture2D.Values)
-        {
-            Destroy(tex);
-        }
-        loadedSprite.Clear();
-        loadedTexture2D.Clear();
+        BaseView.DestroyPictures(loadedTexture2D, loadedSprite);
     }
 
     protected virtual void OnDestroy()

@@ -28,17 +28,42 @@ public class BaseView : MonoBehaviour
 
     private IEnumerator PreLoad()
     {
-        foreach (string path in preloadPaths)
+        yield return LoadPictures(preloadPaths, loadedTexture2D, loadedSprite);
+        PreLoadComplete();
+    }
+
+    /// <summary>
+    /// Loads each path from streaming assets as a texture and a sprite, keyed by the path.
+    /// </summary>
+    public static IEnumerator LoadPictures(string[] paths, Dictionary<string, Texture2D> textures, Dictionary<string, Sprite> sprites)
+    {
+        foreach (string path in paths)
         {
             WWW www = new WWW(FileUtil.streamingAssetPath + path);
             yield return www;
             Texture2D tex = www.textureNonReadable;
             tex.name = path;
-            loadedTexture2D[path] = tex;
-            loadedSprite[path] = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+            textures[path] = tex;
+            sprites[path] = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
             www.Dispose();
         }
-        PreLoadComplete();
+    }
+
+    /// <summary>
+    /// Destroys and forgets the loaded pictures.
+    /// </summary>
+    public static void DestroyPictures(Dictionary<string, Texture2D> textures, Dictionary<string, Sprite> sprites)
+    {
+        foreach (Sprite sprite in sprites.Values)
+        {
+            Destroy(sprite);
+        }
+        foreach (Texture2D tex in textures.Values)
+        {
+            Destroy(tex);
+        }
+        sprites.Clear();
+        textures.Clear();
     }
 
     protected virtual void PreLoadComplete()
@@ -97,13 +122,6 @@ public class BaseView : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
-        foreach (Sprite sprite in loadedSprite.Values)
-        {
-            Destroy(sprite);
-        }
-        foreach (Texture2D tex in loadedTexture2D.Values)
-        {
-            Destroy(tex);
-        }
+        DestroyPictures(loadedTexture2D, loadedSprite);
     }
 }
