@@ -281,11 +281,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine co)
-        {
-            if (co != null) co.m_Done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var co in EngineHost.s_Coroutines.Where(c => c.m_Owner == (object)this)) co.m_Done = true;
@@ -337,8 +332,6 @@ namespace UnityEngine
             set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
         public Vector3 lossyScale
         {
             get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
@@ -365,8 +358,6 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-
-        public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -413,8 +404,6 @@ namespace UnityEngine
 
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
         public void Rotate(float x, float y, float z) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z); }
 
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
@@ -443,7 +432,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { EngineHost.Logs.Add(Convert.ToString(message)); }
-        public static void LogWarning(object message) { EngineHost.Logs.Add("Warning: " + message); }
         public static void LogError(object message) { EngineHost.Logs.Add("Error: " + message); }
     }
 }

@@ -81,8 +81,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { s_Values[key] = value.ToString(); }
 
-        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -142,7 +140,6 @@ namespace UnityEngine
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public Texture mainTexture { get; set; }
         public void SetFloat(string property, float value) { m_Floats[property] = value; }
-        public float GetFloat(string property) { float v; m_Floats.TryGetValue(property, out v); return v; }
     }
 
     public static class Graphics
