@@ -64,7 +64,6 @@ public static class FrameworkPrefabs
     {
         RectTransform root = Build.Canvas("Loading", 100);
         Build.Image("Bg", root, 0, 0, 768, 1136);
-        Build.Text("Text", root).text = "Loading...";
         Build.Add<Loading>(root);
         return root.gameObject;
     }
@@ -100,7 +99,6 @@ public static class FrameworkPrefabs
     static GameObject Iap()
     {
         IapPopUp popup = Popup<IapPopUp>("IapPopUp");
-        Build.Text("Title", popup.container, 0, 200).text = "Unlock everything";
         Build.Button("btnBuy", popup.container, 0, -200, popup.Buy, 240, 100);
         return popup.gameObject;
     }

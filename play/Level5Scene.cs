@@ -136,7 +136,6 @@ public static class Level5Scene
         Build.Ui("BottomRight", p.rect, 314, -438);
         p.screenShotCamera = Build.Go("ScreenShotCamera", c).AddComponent<Camera>();
         p.screenShotCamera.gameObject.SetActive(false);
-        Build.Image("TopBar", c, 0, 518, 768, 100);
         var tools = Build.Image("LeftBar", c, -314, 0, 140, 1136).transform;
         p.secondContent = Build.Ui("Content", Build.Image("SecondBar", c, 70, -488, 628, 160).transform, 0, 0, 600, 120);
         p.penIcons = Icons("PenIcons", c, "Item_", 0, 6, 0, p.ChangePenColor, "Color", true);

@@ -1,10 +1,9 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 /// <summary>
 /// A first-bar tool. While isLocked and its product is not bought it shows its "Lock" child, its
-/// UGUIDrag and button are off, and a tap opens the shop instead.
+/// UGUIDrag is off, and a tap opens the shop instead.
 /// </summary>
 public class BaseTool : MonoBehaviour, IPointerClickHandler
 {
@@ -40,11 +39,6 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
         if (drag)
         {
             drag.enabled = !locked;
-        }
-        Selectable button = GetComponent<Selectable>();
-        if (button)
-        {
-            button.enabled = !locked;
         }
     }
 

@@ -40,15 +40,6 @@ public abstract class GamePageManager : BasePageManager
     {
         gamePageInstance = this;
         yield return base.Start();
-        // A product bought before the page opened unlocks at once.
-        if (PluginManager.Instance.IsPurchased(IapPopUp.IapShopType.Full_Level.ToString()))
-        {
-            OnUnlockLevels();
-        }
-        if (PluginManager.Instance.IsPurchased(IapPopUp.IapShopType.Full_Content.ToString()))
-        {
-            OnUnlockContents();
-        }
     }
 
     /// <summary>

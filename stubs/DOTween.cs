@@ -221,9 +221,7 @@ namespace DG.Tweening
 
         public static float Duration(this Tween t, bool includeLoops = true)
         {
-            if (t == null) return 0;
-            if (!includeLoops) return t.duration;
-            return t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops;
+            return t == null ? 0 : t.duration;
         }
 
         public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new TweenWait(t); }

@@ -19,7 +19,7 @@ namespace UnityEngine
         internal static readonly List<Component> s_Components = new List<Component>();
         internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         internal static readonly List<KeyValuePair<float, Action>> s_Invokes = new List<KeyValuePair<float, Action>>();
-        static readonly List<KeyValuePair<float, Object>> s_DestroyQueue = new List<KeyValuePair<float, Object>>();
+        static readonly List<Object> s_DestroyQueue = new List<Object>();
         static readonly List<Component> s_Pending = new List<Component>();
         static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<string, Func<GameObject>> s_Prefabs = new Dictionary<string, Func<GameObject>>();
@@ -109,12 +109,11 @@ namespace UnityEngine
                 s_Invokes.Remove(inv);
                 Safe(inv.Value);
             }
-            foreach (var b in behaviours.Where(b => b.m_Started)) if (b.isActiveAndEnabled) Call(b, "LateUpdate");
             RunCoroutines(true);
-            foreach (var d in s_DestroyQueue.Where(d => d.Key <= Time.time + 1e-4f).ToList())
+            foreach (var d in s_DestroyQueue.ToList())
             {
                 s_DestroyQueue.Remove(d);
-                DestroyNow(d.Value);
+                DestroyNow(d);
             }
             if (s_PendingScene != null)
             {
@@ -256,9 +255,9 @@ namespace UnityEngine
             return list;
         }
 
-        internal static void QueueDestroy(Object o, float t)
+        internal static void QueueDestroy(Object o)
         {
-            s_DestroyQueue.Add(new KeyValuePair<float, Object>(Time.time + t, o));
+            s_DestroyQueue.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -323,7 +322,6 @@ namespace UnityEngine
                 var y = top.Current;
                 var wait = y as WaitForSeconds;
                 var custom = y as CustomYieldInstruction;
-                var inner = y as Coroutine;
                 if (wait != null)
                 {
                     co.m_WaitUntil = Time.time + wait.m_Seconds;
@@ -331,10 +329,6 @@ namespace UnityEngine
                 else if (custom != null)
                 {
                     if (!custom.keepWaiting) continue;
-                }
-                else if (inner != null)
-                {
-                    if (inner.m_Done) continue;
                 }
                 else if (y is IEnumerator)
                 {
@@ -353,7 +347,6 @@ namespace UnityEngine
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
             if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil - 1e-4f;
-            if (w is Coroutine) return ((Coroutine)w).m_Done;
             if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
             return true;
         }

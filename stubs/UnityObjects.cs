@@ -32,9 +32,9 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static void Destroy(Object o, float t = 0f)
+        public static void Destroy(Object o)
         {
-            if (o) EngineHost.QueueDestroy(o, t);
+            if (o) EngineHost.QueueDestroy(o);
         }
 
         public static void DestroyImmediate(Object o, bool allowDestroyingAssets = false)
@@ -418,8 +418,6 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 
     public static class Time
@@ -431,7 +429,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { EngineHost.Logs.Add(Convert.ToString(message)); }
         public static void LogError(object message) { EngineHost.Logs.Add("Error: " + message); }
     }
 }

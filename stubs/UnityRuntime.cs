@@ -127,19 +127,17 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
         public Texture mainTexture { get; set; }
-        public void SetFloat(string property, float value) { m_Floats[property] = value; }
+        public void SetFloat(string property, float value) { }
     }
 
     public static class Graphics
@@ -186,7 +184,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material;
         public string sortingLayerName = "Default";
         public int sortingOrder;
@@ -222,9 +219,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Canvas : Behaviour
@@ -240,7 +236,6 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         internal virtual Vector2 LocalSize { get { return Vector2.zero; } }
 
         public Bounds bounds
@@ -249,7 +244,7 @@ namespace UnityEngine
             {
                 var s = transform.lossyScale;
                 var size = new Vector3(Math.Abs(LocalSize.x * s.x), Math.Abs(LocalSize.y * s.y), 0);
-                return new Bounds(transform.position + Vector3.Scale(offset, s), size);
+                return new Bounds(transform.position, size);
             }
         }
     }
@@ -292,15 +287,6 @@ namespace UnityEngine
                 m_Width = Big(b, 16);
                 m_Height = Big(b, 20);
             }
-            for (int i = 2; b[0] == 0xFF && i + 9 < b.Length; i += 2 + (b[i + 2] << 8 | b[i + 3]))
-            {
-                if (b[i + 1] == 0xC0 || b[i + 1] == 0xC2)
-                {
-                    m_Height = b[i + 5] << 8 | b[i + 6];
-                    m_Width = b[i + 7] << 8 | b[i + 8];
-                    break;
-                }
-            }
         }
 
         static int Big(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
@@ -338,15 +324,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName); }
-
-        public static Scene GetActiveScene() { return new Scene { name = EngineHost.SceneName }; }
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke() { foreach (var c in m_Calls.ToList()) c(); }
     }
 
@@ -25,8 +23,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
         public void Invoke(T0 arg0) { foreach (var c in m_Calls.ToList()) c(arg0); }
     }
 }
@@ -70,12 +66,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Selectable : Behaviour
-    {
-        public bool interactable = true;
-    }
-
-    public class Button : Selectable, EventSystems.IPointerClickHandler
+    public class Button : Behaviour, EventSystems.IPointerClickHandler
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
 
@@ -83,11 +74,11 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(EventSystems.PointerEventData eventData)
         {
-            if (interactable) onClick.Invoke();
+            onClick.Invoke();
         }
     }
 
-    public class Toggle : Selectable, EventSystems.IPointerClickHandler
+    public class Toggle : Behaviour, EventSystems.IPointerClickHandler
     {
         public class ToggleEvent : Events.UnityEvent<bool> { }
 
@@ -108,7 +99,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(EventSystems.PointerEventData eventData)
         {
-            if (interactable) isOn = !isOn;
+            isOn = !isOn;
         }
     }
 }
@@ -118,13 +109,8 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
     }
-
-    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
-
-    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
@@ -140,7 +126,7 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get; internal set; }
 
         PointerEventData m_Data;
-        GameObject m_Press, m_Click, m_Drag;
+        GameObject m_Click, m_Drag;
         bool m_Dragging;
 
         public bool IsPointerOverGameObject() { return Raycast(Input.mousePosition) != null; }
@@ -184,14 +170,11 @@ namespace UnityEngine.EventSystems
             {
                 m_Data = new PointerEventData { position = pos, pressPosition = pos };
                 var hit = Raycast(pos);
-                m_Press = Handler<IPointerDownHandler>(hit);
                 m_Click = Handler<IPointerClickHandler>(hit);
                 m_Drag = Handler<IDragHandler>(hit);
                 m_Dragging = false;
-                Execute<IPointerDownHandler>(m_Press, h => h.OnPointerDown(m_Data));
             }
             if (m_Data == null) return;
-            m_Data.delta = pos - m_Data.position;
             m_Data.position = pos;
             if (Input.GetMouseButton(0) && m_Drag != null)
             {
@@ -206,7 +189,6 @@ namespace UnityEngine.EventSystems
             {
                 var data = m_Data;
                 m_Data = null;
-                Execute<IPointerUpHandler>(m_Press, h => h.OnPointerUp(data));
                 if (m_Dragging) Execute<IEndDragHandler>(m_Drag, h => h.OnEndDrag(data));
                 else if (m_Click != null && Handler<IPointerClickHandler>(Raycast(pos)) == m_Click)
                 {
