@@ -23,6 +23,8 @@ public class AudioManager : MonoBehaviour
                 GameObject go = new GameObject("AudioManager");
                 DontDestroyOnLoad(go);
                 m_Instance = go.AddComponent<AudioManager>();
+                // The saved sound setting ("audio": 0 muted, 1 on) holds from the first sound.
+                AudioListener.volume = PlayerPrefs.GetInt("audio", 1);
             }
             return m_Instance;
         }

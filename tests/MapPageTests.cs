@@ -92,5 +92,9 @@ public class MapPageTests
         Host.Restart("MapPage");
         Host.Run("wait 2");
         Assert.True(Program.Find("btnSound").GetComponent<UnityEngine.UI.Toggle>().isOn);
+        Assert.Equal(0f, AudioListener.volume);
+        Host.Run("click btnSound");
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(1, PlayerPrefs.GetInt("audio", 0));
     }
 }
