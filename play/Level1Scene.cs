@@ -25,7 +25,6 @@ public static class Level1Scene
             var odor1 = Target("Odor1", zac, -0.6f, 1.2f, 1);
             var odor2 = Target("Odor2", zac, 1.4f, 1.2f, 1);
             var armpit = Target("Armpit", zac, 0.4f, 0.6f, 1.5f);
-            armpit.GetComponent<SpriteRenderer>().color = Color.clear;
             var dirt = Build.Add<RenderTexturePainter>(Target("ShoeDirt", zac, 0.9f, -3f, 2));
             view.kailingSlot = Build.Go("KailingSlot", zac, 0.4f, 1.9f).transform;
             view.ties = Build.Go("Ties", zac, 0.4f, 1.9f).AddComponent<Bone2D.Slot>();

@@ -104,6 +104,7 @@ public class FreshenupViewController : BaseView {
 		SpriteRenderer sr = tool.currentCollider.GetComponent<SpriteRenderer> ();
 		Color col = sr.color;
 		col.a -= 0.02f;
+		sr.color = col;
 		if (col.a < 0.1f) {
 			FreshenupPageManager.Instance.togetherParticle.transform.position = tool.currentCollider.bounds.center;
 			FreshenupPageManager.Instance.togetherParticle.Play ();

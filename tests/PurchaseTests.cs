@@ -26,6 +26,16 @@ public class PurchaseTests
         Assert.False(Tool("Perfume").isLocked);
         Assert.True(Tool("Perfume").GetComponent<UGUIDrag>().enabled);
         Assert.False(Program.Find("Perfume").transform.Find("Lock").gameObject.activeSelf);
+        var armpit = Program.Find("Armpit").GetComponent<SpriteRenderer>();
+        EngineHost.PointerDown(Camera.main.WorldToScreenPoint(Program.Find("Perfume").transform.position));
+        EngineHost.Step();
+        EngineHost.PointerMove(Camera.main.WorldToScreenPoint(armpit.transform.position));
+        EngineHost.Run(1f);
+        Assert.InRange(armpit.color.a, 0.1f, 0.9f);
+        Assert.NotNull(Program.Find("Perfume"));
+        EngineHost.Run(1f);
+        Assert.Null(Program.Find("Perfume"));
+        Assert.True(armpit.color.a < 0.1f);
     }
 
     [Fact]
