@@ -32,10 +32,11 @@ public class Level1Tests
         StartLevel();
         Assert.Contains("steps=00000", Host.Run("drag Drier Head 1", "wait 1"));
         Assert.Contains("steps=10000", Host.Run("drag Drier Head 5", "wait 1"));
-        string log = Program.Command("drag Drier Head 5") + Program.Command("wait 1");
-        Assert.DoesNotContain("Error", log);
-        Assert.Contains("steps=10000", log);
         Assert.True(FreshenupPageManager.Instance.viewController.hairs[2].gameObject.activeSelf);
+        var particle = FreshenupPageManager.Instance.quanpingParticle;
+        particle.Stop();
+        Assert.Contains("steps=10000", Host.Run("drag Drier Hair2 1", "wait 1"));
+        Assert.False(particle.isPlaying);
     }
 
     [Fact]

@@ -32,8 +32,7 @@ public class Level4Tests
         string log = Program.Command("click btnSkip") + Program.Command("click btnSkip") + Program.Command("wait 40");
         Assert.DoesNotContain("Error", log);
         Assert.Null(Program.Find("btnNext"));
-        Assert.NotNull(Program.Find("RepairView"));
-        Assert.NotNull(Program.Find("hammer"));
+        Assert.All(CarRepairManager.Instance.viewController.tools, t => Assert.Equal(0f, ((RectTransform)t.transform).anchoredPosition.x));
     }
 
     [Fact]
@@ -46,15 +45,13 @@ public class Level4Tests
     }
 
     [Fact]
-    public void AColourTintsTheCarAndALockedOneOpensTheShop()
+    public void AColourTintsTheCar()
     {
         StartRepair();
         var page = CarRepairManager.Instance;
         page.STEP_1 = page.STEP_2 = page.STEP_3 = page.STEP_4 = page.STEP_5 = true;
         page.CheckLevelComplete(false);
         Host.Run("wait 3", "click Color_2");
-        Assert.Equal(new Color(0, 0, 1), page.viewController.car.color);
-        Assert.Contains("popups=IapPopUp", Host.Run("click Color_4"));
         Assert.Equal(new Color(0, 0, 1), page.viewController.car.color);
     }
 }

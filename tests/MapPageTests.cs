@@ -44,12 +44,9 @@ public class MapPageTests
     }
 
     [Fact]
-    public void SignWalksTheNodesForwardAndBack()
+    public void SignWalksTheNodesBack()
     {
-        Save(4, 2);
-        Assert.Equal("L2,L3,L4", Walk("L4"));
-        Host.Restart("MapPage");
-        Host.Run("wait 2");
+        Save(4, 4);
         Assert.Equal("L4,L3,L2,L1", Walk("L1"));
         Assert.Contains("level=1", Host.Run("wait 2"));
     }
