@@ -18,23 +18,17 @@ public static class Level5Scene
         var canvas = Build.Scene();
         var r = Build.Go("Room").transform;
         var v = r.gameObject.AddComponent<PartyDecoaViewController>();
-        SpriteRenderer S(string n, float x, float y, bool fx = false)
-        {
-            var sr = Build.Sprite(n, r, x, y);
-            if (fx) P("Particle", sr.transform);
-            return sr;
-        }
-        v.bg = S("Bg", 0, 0);
-        v.bgColorSprite = S("BgColor", 0, -3, true);
-        v.bgPaintSprite = S("BgPaint", 0, -3);
-        v.bgUp = S("BgUp", 0, 2);
+        v.bg = RoomSprite(r, "Bg", 0, 0);
+        v.bgColorSprite = RoomSprite(r, "BgColor", 0, -3, true);
+        v.bgPaintSprite = RoomSprite(r, "BgPaint", 0, -3);
+        v.bgUp = RoomSprite(r, "BgUp", 0, 2);
         var floor = Build.Sprite("Floor", r, 0.5f, -3, 5, 2).GetComponent<Collider2D>();
         for (int i = 0; i < 4; i++) Build.Go("P" + i, floor.transform, i < 2 ? -2 : 2, i % 3 == 0 ? 0.7f : -0.7f);
         v.rubbish1 = Build.Sprite("Rubbish_1", r, 0.5f, -1.5f, 1.2f, 1);
         v.rubbish2 = Build.Sprite("Rubbish_2", r, 2.2f, -3.2f, 1.2f, 1);
         v.rubbish3 = Build.Sprite("Rubbish_3", r, -0.8f, -3.8f, 1.2f, 1);
-        v.flower1 = S("Flower1", -2, 1.4f, true);
-        v.flower2 = S("Flower2", 2.5f, 1.4f, true);
+        v.flower1 = RoomSprite(r, "Flower1", -2, 1.4f, true);
+        v.flower2 = RoomSprite(r, "Flower2", 2.5f, 1.4f, true);
         var lights = Build.Go("Lights", r, 0, 4).transform;
         P("Sparkle", lights);
         v.lightLAnim = Build.Go("LightLAnim", lights, -2).AddComponent<Animator>();
@@ -42,8 +36,8 @@ public static class Level5Scene
         v.lightLAnim.enabled = v.lightRAnim.enabled = false;
         v.lightL = Build.Sprite("LightL", v.lightLAnim.transform, 0, 0);
         v.lightR = Build.Sprite("LightR", v.lightRAnim.transform, 0, 0);
-        v.decoraLight1 = S("DecoraLight1", -1.5f, 3, true);
-        v.decoraLight2 = S("DecoraLight2", 1.5f, 3);
+        v.decoraLight1 = RoomSprite(r, "DecoraLight1", -1.5f, 3, true);
+        v.decoraLight2 = RoomSprite(r, "DecoraLight2", 1.5f, 3);
         v.anim = Build.Go("Anim", r, 0, -1).AddComponent<Spine.Unity.SkeletonAnimation>();
 
         // Top, Right and Left stand for the anchors the buttons and bars move against.
@@ -151,6 +145,14 @@ public static class Level5Scene
         Build.Button("BtnClear", tools, 0, -150, p.Clear);
         c.Find("btnClose").SetAsLastSibling();
         return p.gameObject;
+    }
+
+    /// <summary>A sprite of the room, with a particle under it when fx.</summary>
+    static SpriteRenderer RoomSprite(Transform room, string name, float x, float y, bool fx = false)
+    {
+        var sr = Build.Sprite(name, room, x, y);
+        if (fx) P("Particle", sr.transform);
+        return sr;
     }
 
     static ParticleSystem P(string name, Transform parent)

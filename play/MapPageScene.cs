@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>The MapPage scene, as the inspector would hold it.</summary>
 public static class MapPageScene
 {
-    static readonly Vector2[] s_Nodes = { new Vector2(-1.5f, -4f), new Vector2(1.5f, -3f), new Vector2(-1.5f, -1f),
+    static readonly Vector2[] m_Nodes = { new Vector2(-1.5f, -4f), new Vector2(1.5f, -3f), new Vector2(-1.5f, -1f),
         new Vector2(1.5f, 0.8f), new Vector2(-1.5f, 2.5f), new Vector2(1.5f, 4f) };
 
     static Sprite Named(string name)
@@ -27,10 +27,10 @@ public static class MapPageScene
             view.mapStatusCurrent = Named("map_current");
             view.mapStatusClick = Named("map_click");
             view.roadLvs = Build.Go("roadLvs", view.container).transform;
-            for (int i = 0; i < s_Nodes.Length; i++)
+            for (int i = 0; i < m_Nodes.Length; i++)
             {
                 // A node: locked look, collider off until unlocked, a child where the particle plays.
-                var node = Build.Sprite("L" + (i + 1), view.roadLvs, s_Nodes[i].x, s_Nodes[i].y, 2, 2);
+                var node = Build.Sprite("L" + (i + 1), view.roadLvs, m_Nodes[i].x, m_Nodes[i].y, 2, 2);
                 node.sprite = view.mapStatusGray;
                 node.GetComponent<BoxCollider2D>().enabled = false;
                 Build.Go("effect", node.transform, 0, 0.5f);

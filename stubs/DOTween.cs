@@ -108,7 +108,7 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t)
         {
-            DOTween.s_Tweens.Remove(t);
+            DOTween.m_Tweens.Remove(t);
             m_Items.Add(new KeyValuePair<float, object>(duration, t));
             duration += t.duration;
             return this;
@@ -156,32 +156,32 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        internal static readonly List<Tween> s_Tweens = new List<Tween>();
-        static Runner s_Runner;
+        internal static readonly List<Tween> m_Tweens = new List<Tween>();
+        static Runner m_Runner;
 
         public static Sequence Sequence() { return Add(new Sequence()); }
 
         internal static T Add<T>(T t) where T : Tween
         {
-            if (s_Runner == null)
+            if (m_Runner == null)
             {
                 // None yet, or the engine was reset: the old tweens belong to a world that is gone.
-                s_Tweens.Clear();
+                m_Tweens.Clear();
                 var go = new GameObject("[DOTween]");
-                s_Runner = go.AddComponent<Runner>();
+                m_Runner = go.AddComponent<Runner>();
                 UnityEngine.Object.DontDestroyOnLoad(go);
             }
-            s_Tweens.Add(t);
+            m_Tweens.Add(t);
             return t;
         }
 
         internal static void Tick(float dt)
         {
-            foreach (var t in s_Tweens.ToArray())
+            foreach (var t in m_Tweens.ToArray())
             {
                 if (!t.killed) t.Step(dt);
             }
-            s_Tweens.RemoveAll(t => t.killed || t.completed);
+            m_Tweens.RemoveAll(t => t.killed || t.completed);
         }
 
         internal class Runner : MonoBehaviour
@@ -306,7 +306,7 @@ namespace DG.Tweening
         // Kills the tweens whose target is this object.
         public static void DOKill(this Component c)
         {
-            foreach (var t in DOTween.s_Tweens)
+            foreach (var t in DOTween.m_Tweens)
             {
                 if (t.target == (object)c) t.killed = true;
             }

@@ -15,37 +15,37 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
         public static readonly List<string> Logs = new List<string>();
 
-        internal static readonly List<GameObject> s_GameObjects = new List<GameObject>();
-        internal static readonly List<Component> s_Components = new List<Component>();
-        internal static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<float, Action>> s_Invokes = new List<KeyValuePair<float, Action>>();
-        static readonly List<Object> s_DestroyQueue = new List<Object>();
-        static readonly List<Component> s_Pending = new List<Component>();
-        static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
-        internal static readonly Dictionary<string, Func<GameObject>> s_Prefabs = new Dictionary<string, Func<GameObject>>();
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
-        static readonly object s_NextFrame = new object();
-        static int s_BuildDepth;
-        static string s_PendingScene;
-        internal static string s_SceneName = "";
+        internal static readonly List<GameObject> m_GameObjects = new List<GameObject>();
+        internal static readonly List<Component> m_Components = new List<Component>();
+        internal static readonly List<Coroutine> m_Coroutines = new List<Coroutine>();
+        internal static readonly List<KeyValuePair<float, Action>> m_Invokes = new List<KeyValuePair<float, Action>>();
+        static readonly List<Object> m_DestroyQueue = new List<Object>();
+        static readonly List<Component> m_PendingComponents = new List<Component>();
+        static readonly Dictionary<string, Action> m_Scenes = new Dictionary<string, Action>();
+        internal static readonly Dictionary<string, Func<GameObject>> m_Prefabs = new Dictionary<string, Func<GameObject>>();
+        static readonly Dictionary<string, MethodInfo> m_Methods = new Dictionary<string, MethodInfo>();
+        static readonly object m_NextFrame = new object();
+        static int m_BuildDepth;
+        static string m_PendingScene;
+        internal static string m_SceneName = "";
 
-        public static void RegisterScene(string name, Action build) { s_Scenes[name] = build; }
+        public static void RegisterScene(string name, Action build) { m_Scenes[name] = build; }
 
-        public static void RegisterPrefab(string name, Func<GameObject> build) { s_Prefabs[name] = build; }
+        public static void RegisterPrefab(string name, Func<GameObject> build) { m_Prefabs[name] = build; }
 
         /// <summary>Forgets every object and all engine state, and sets the asset and save folders.</summary>
         public static void Setup(string streamingAssets, string persistentData)
         {
-            foreach (var c in s_Components) c.m_Destroyed = true;
-            foreach (var g in s_GameObjects) g.m_Destroyed = true;
-            s_Components.Clear();
-            s_GameObjects.Clear();
-            s_Coroutines.Clear();
-            s_Invokes.Clear();
-            s_DestroyQueue.Clear();
-            s_Pending.Clear();
-            s_PendingScene = null;
-            s_SceneName = "";
+            foreach (var c in m_Components) c.m_Destroyed = true;
+            foreach (var g in m_GameObjects) g.m_Destroyed = true;
+            m_Components.Clear();
+            m_GameObjects.Clear();
+            m_Coroutines.Clear();
+            m_Invokes.Clear();
+            m_DestroyQueue.Clear();
+            m_PendingComponents.Clear();
+            m_PendingScene = null;
+            m_SceneName = "";
             Logs.Clear();
             Time.time = 0;
             Time.frameCount = 0;
@@ -62,30 +62,30 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             Action build;
-            if (!s_Scenes.TryGetValue(name, out build))
+            if (!m_Scenes.TryGetValue(name, out build))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
                 return;
             }
-            foreach (var g in s_GameObjects.Where(g => g.transform.parent == null && !g.m_DontDestroy).ToList())
+            foreach (var g in m_GameObjects.Where(g => g.transform.parent == null && !g.m_DontDestroy).ToList())
             {
                 DestroyNow(g);
             }
-            s_SceneName = name;
+            m_SceneName = name;
             Build(() => { build(); return 0; });
         }
 
         internal static void RequestScene(string name)
         {
-            if (s_Scenes.ContainsKey(name)) s_PendingScene = name;
+            if (m_Scenes.ContainsKey(name)) m_PendingScene = name;
             else LoadScene(name);
         }
 
-        public static void PointerDown(Vector2 screen) { Input.s_Position = screen; Input.s_PendingDown = true; }
+        public static void PointerDown(Vector2 screen) { Input.m_Position = screen; Input.m_PendingDown = true; }
 
-        public static void PointerMove(Vector2 screen) { Input.s_Position = screen; }
+        public static void PointerMove(Vector2 screen) { Input.m_Position = screen; }
 
-        public static void PointerUp() { Input.s_PendingUp = true; }
+        public static void PointerUp() { Input.m_PendingUp = true; }
 
         public static void Run(float seconds)
         {
@@ -96,7 +96,7 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Safe(() => EventSystems.EventSystem.current.Process());
-            var behaviours = s_Components.OfType<MonoBehaviour>().ToList();
+            var behaviours = m_Components.OfType<MonoBehaviour>().ToList();
             foreach (var b in behaviours.Where(b => b.m_Awoken && !b.m_Started && b.isActiveAndEnabled).ToList())
             {
                 b.m_Started = true;
@@ -104,21 +104,21 @@ namespace UnityEngine
             }
             foreach (var b in behaviours.Where(b => b.m_Started)) if (b.isActiveAndEnabled) Call(b, "Update");
             RunCoroutines(false);
-            foreach (var inv in s_Invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList())
+            foreach (var inv in m_Invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList())
             {
-                s_Invokes.Remove(inv);
+                m_Invokes.Remove(inv);
                 Safe(inv.Value);
             }
             RunCoroutines(true);
-            foreach (var d in s_DestroyQueue.ToList())
+            foreach (var d in m_DestroyQueue.ToList())
             {
-                s_DestroyQueue.Remove(d);
+                m_DestroyQueue.Remove(d);
                 DestroyNow(d);
             }
-            if (s_PendingScene != null)
+            if (m_PendingScene != null)
             {
-                var scene = s_PendingScene;
-                s_PendingScene = null;
+                var scene = m_PendingScene;
+                m_PendingScene = null;
                 LoadScene(scene);
             }
             Time.time += FrameTime;
@@ -142,13 +142,13 @@ namespace UnityEngine
         {
             var key = type.FullName + "." + name + "/" + args;
             MethodInfo m;
-            if (s_Methods.TryGetValue(key, out m)) return m;
+            if (m_Methods.TryGetValue(key, out m)) return m;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args);
             }
-            s_Methods[key] = m;
+            m_Methods[key] = m;
             return m;
         }
 
@@ -165,10 +165,10 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            if (s_BuildDepth > 0)
+            if (m_BuildDepth > 0)
             {
                 c.m_Pending = true;
-                s_Pending.Add(c);
+                m_PendingComponents.Add(c);
             }
             else if (c.gameObject.activeInHierarchy)
             {
@@ -186,7 +186,7 @@ namespace UnityEngine
 
         internal static T Build<T>(Func<T> build)
         {
-            s_BuildDepth++;
+            m_BuildDepth++;
             T result;
             try
             {
@@ -194,12 +194,12 @@ namespace UnityEngine
             }
             finally
             {
-                s_BuildDepth--;
+                m_BuildDepth--;
             }
-            if (s_BuildDepth == 0)
+            if (m_BuildDepth == 0)
             {
-                var pending = s_Pending.ToList();
-                s_Pending.Clear();
+                var pending = m_PendingComponents.ToList();
+                m_PendingComponents.Clear();
                 foreach (var c in pending) c.m_Pending = false;
                 foreach (var c in pending)
                 {
@@ -240,7 +240,7 @@ namespace UnityEngine
                 else if (c.m_Awoken && b != null && b.enabled)
                 {
                     Call(b, "OnDisable");
-                    foreach (var co in s_Coroutines.Where(x => x.m_Owner == (object)c)) co.m_Done = true;
+                    foreach (var co in m_Coroutines.Where(x => x.m_Owner == (object)c)) co.m_Done = true;
                 }
             }
         }
@@ -257,7 +257,7 @@ namespace UnityEngine
 
         internal static void QueueDestroy(Object o)
         {
-            s_DestroyQueue.Add(o);
+            m_DestroyQueue.Add(o);
         }
 
         internal static void DestroyNow(Object o)
@@ -279,8 +279,8 @@ namespace UnityEngine
                 {
                     c.m_Destroyed = true;
                     c.gameObject.m_Destroyed = true;
-                    s_Components.Remove(c);
-                    s_GameObjects.Remove(c.gameObject);
+                    m_Components.Remove(c);
+                    m_GameObjects.Remove(c.gameObject);
                 }
                 var p = go.transform.parent;
                 if (p != null) p.m_Children.Remove(go.transform);
@@ -292,7 +292,7 @@ namespace UnityEngine
                 if (comp.m_Awoken && comp is MonoBehaviour) Call(comp, "OnDestroy");
                 comp.m_Destroyed = true;
                 comp.gameObject.m_Components.Remove(comp);
-                s_Components.Remove(comp);
+                m_Components.Remove(comp);
             }
             else
             {
@@ -335,8 +335,8 @@ namespace UnityEngine
                     co.m_Stack.Push((IEnumerator)y);
                     continue;
                 }
-                co.m_Wait = y ?? s_NextFrame;
-                if (!(y is YieldInstruction) && !(y is CustomYieldInstruction)) co.m_Wait = s_NextFrame;
+                co.m_Wait = y ?? m_NextFrame;
+                if (!(y is YieldInstruction) && !(y is CustomYieldInstruction)) co.m_Wait = m_NextFrame;
                 return;
             }
         }
@@ -353,20 +353,20 @@ namespace UnityEngine
 
         static void RunCoroutines(bool endOfFrame)
         {
-            foreach (var co in s_Coroutines.ToList())
+            foreach (var co in m_Coroutines.ToList())
             {
                 if (co.m_Done) continue;
                 if (!co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy) co.m_Done = true;
                 else if (Ready(co, endOfFrame)) Advance(co);
             }
-            s_Coroutines.RemoveAll(c => c.m_Done);
+            m_Coroutines.RemoveAll(c => c.m_Done);
         }
 
         /// <summary>Every transform in drawing order: roots in creation order, children depth first.</summary>
         internal static Dictionary<Transform, int> DrawOrder()
         {
             var order = new Dictionary<Transform, int>();
-            foreach (var g in s_GameObjects.Where(g => g.transform.parent == null).ToList()) Number(g.transform, order);
+            foreach (var g in m_GameObjects.Where(g => g.transform.parent == null).ToList()) Number(g.transform, order);
             return order;
         }
 
@@ -376,6 +376,6 @@ namespace UnityEngine
             foreach (var c in t.m_Children) Number(c, order);
         }
 
-        public static string SceneName { get { return s_SceneName; } }
+        public static string SceneName { get { return m_SceneName; } }
     }
 }

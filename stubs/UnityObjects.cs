@@ -60,7 +60,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return EngineHost.s_Components.OfType<T>().Where(c => ((Component)(Object)c).gameObject.activeInHierarchy).ToArray();
+            return EngineHost.m_Components.OfType<T>().Where(c => ((Component)(Object)c).gameObject.activeInHierarchy).ToArray();
         }
     }
 
@@ -77,7 +77,7 @@ namespace UnityEngine
         public GameObject(string name = "New Game Object", params Type[] components)
         {
             this.name = name;
-            EngineHost.s_GameObjects.Add(this);
+            EngineHost.m_GameObjects.Add(this);
             m_Transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(m_Transform);
             foreach (var t in components.Where(t => !typeof(Transform).IsAssignableFrom(t)))
@@ -115,7 +115,7 @@ namespace UnityEngine
         {
             c.m_GameObject = this;
             m_Components.Add(c);
-            EngineHost.s_Components.Add(c);
+            EngineHost.m_Components.Add(c);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -135,7 +135,7 @@ namespace UnityEngine
         internal void ReplaceComponent(Component old, Component now)
         {
             m_Components[m_Components.IndexOf(old)] = now;
-            EngineHost.s_Components[EngineHost.s_Components.IndexOf(old)] = now;
+            EngineHost.m_Components[EngineHost.m_Components.IndexOf(old)] = now;
             now.m_GameObject = this;
             old.m_Destroyed = true;
         }
@@ -194,7 +194,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return EngineHost.s_GameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return EngineHost.m_GameObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
     }
 
@@ -276,19 +276,19 @@ namespace UnityEngine
             }
             var co = new Coroutine { m_Owner = this };
             co.m_Stack.Push(routine);
-            EngineHost.s_Coroutines.Add(co);
+            EngineHost.m_Coroutines.Add(co);
             EngineHost.Advance(co);
             return co;
         }
 
         public void StopAllCoroutines()
         {
-            foreach (var co in EngineHost.s_Coroutines.Where(c => c.m_Owner == (object)this)) co.m_Done = true;
+            foreach (var co in EngineHost.m_Coroutines.Where(c => c.m_Owner == (object)this)) co.m_Done = true;
         }
 
         public void Invoke(string methodName, float time)
         {
-            EngineHost.s_Invokes.Add(new KeyValuePair<float, Action>(Time.time + time, () =>
+            EngineHost.m_Invokes.Add(new KeyValuePair<float, Action>(Time.time + time, () =>
             {
                 if (this) EngineHost.Call(this, methodName);
             }));

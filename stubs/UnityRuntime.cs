@@ -30,45 +30,45 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static Vector2 s_Position;
-        internal static bool s_PendingDown, s_PendingUp;
-        static bool s_Held, s_Down, s_Up;
+        internal static Vector2 m_Position;
+        internal static bool m_PendingDown, m_PendingUp;
+        static bool m_Held, m_Down, m_Up;
 
         public static bool multiTouchEnabled { get; set; }
-        public static Vector3 mousePosition { get { return s_Position; } }
+        public static Vector3 mousePosition { get { return m_Position; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
+        public static bool GetMouseButton(int button) { return button == 0 && m_Held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && m_Down; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && m_Up; }
 
         internal static void Reset()
         {
-            s_Position = Vector2.zero;
-            s_PendingDown = s_PendingUp = s_Held = s_Down = s_Up = false;
+            m_Position = Vector2.zero;
+            m_PendingDown = m_PendingUp = m_Held = m_Down = m_Up = false;
             multiTouchEnabled = false;
         }
 
         internal static void BeginFrame()
         {
-            s_Down = s_PendingDown && !s_Held;
-            s_Up = s_PendingUp && s_Held && !s_Down;
-            if (s_Down) s_Held = true;
-            if (s_Up) s_Held = false;
-            s_PendingDown = false;
-            if (!s_Down) s_PendingUp = false;
+            m_Down = m_PendingDown && !m_Held;
+            m_Up = m_PendingUp && m_Held && !m_Down;
+            if (m_Down) m_Held = true;
+            if (m_Up) m_Held = false;
+            m_PendingDown = false;
+            if (!m_Down) m_PendingUp = false;
         }
     }
 
     public static class PlayerPrefs
     {
-        static Dictionary<string, string> s_Values = new Dictionary<string, string>();
+        static Dictionary<string, string> m_Values = new Dictionary<string, string>();
 
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
 
         internal static void Load()
         {
-            s_Values = File.Exists(FilePath)
+            m_Values = File.Exists(FilePath)
                 ? File.ReadAllLines(FilePath).Select(l => l.Split(new[] { '\t' }, 2)).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1])
                 : new Dictionary<string, string>();
         }
@@ -76,15 +76,15 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v;
-            return s_Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue;
+            return m_Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { s_Values[key] = value.ToString(); }
+        public static void SetInt(string key, int value) { m_Values[key] = value.ToString(); }
 
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(FilePath, s_Values.Select(p => p.Key + "\t" + p.Value));
+            File.WriteAllLines(FilePath, m_Values.Select(p => p.Key + "\t" + p.Value));
         }
     }
 
@@ -313,7 +313,7 @@ namespace UnityEngine
             if (typeof(T) == typeof(GameObject))
             {
                 Func<GameObject> build;
-                return EngineHost.s_Prefabs.TryGetValue(path, out build) ? (T)(Object)new GameObject(build, path) : null;
+                return EngineHost.m_Prefabs.TryGetValue(path, out build) ? (T)(Object)new GameObject(build, path) : null;
             }
             var dir = Path.Combine(Application.streamingAssetsPath, "..", "Resources");
             var file = new[] { ".wav", ".mp3", ".ogg" }.Select(e => Path.Combine(dir, path + e)).FirstOrDefault(File.Exists);

@@ -6,14 +6,14 @@ using Xunit;
 /// <summary>The framework rules the pages rest on, on small scenes of their own.</summary>
 public class FrameworkTests
 {
-    static readonly List<string> s_Log = new List<string>();
-    static int s_Clicks;
+    static readonly List<string> m_Log = new List<string>();
+    static int m_Clicks;
 
     public class TestPopup : BasePopUp
     {
         protected override void OnClose()
         {
-            s_Log.Add("OnClose");
+            m_Log.Add("OnClose");
         }
     }
 
@@ -21,22 +21,22 @@ public class FrameworkTests
     {
         protected override void Init()
         {
-            s_Log.Add("Init loaded=" + loadedTexture2D.ContainsKey("Level4/lock.png") + " loading=" + (bool)FindObjectOfType<Loading>());
+            m_Log.Add("Init loaded=" + loadedTexture2D.ContainsKey("Level4/lock.png") + " loading=" + (bool)FindObjectOfType<Loading>());
         }
 
         protected override void OnLoadingRemoved()
         {
-            s_Log.Add("OnLoadingRemoved loading=" + (bool)FindObjectOfType<Loading>());
+            m_Log.Add("OnLoadingRemoved loading=" + (bool)FindObjectOfType<Loading>());
         }
     }
 
     static void Start()
     {
-        s_Log.Clear();
-        s_Clicks = 0;
+        m_Log.Clear();
+        m_Clicks = 0;
         EngineHost.RegisterScene("FrameworkTest", () =>
         {
-            Build.Button("Target", Build.Scene(), 0, 0, () => s_Clicks++);
+            Build.Button("Target", Build.Scene(), 0, 0, () => m_Clicks++);
         });
         EngineHost.RegisterScene("FrameworkPage", () =>
         {
@@ -52,10 +52,10 @@ public class FrameworkTests
     {
         Start();
         TestPopup popup = BasePopUp.Show<TestPopup>("TestPopup");
-        popup.onCloseEvent.AddListener(() => s_Log.Add(popup ? "event" : "event after destroy"));
+        popup.onCloseEvent.AddListener(() => m_Log.Add(popup ? "event" : "event after destroy"));
         Assert.Contains("popups=TestPopup", Host.Run("wait 0.5"));
         Assert.Contains("popups=-", Host.Run("click btnClose", "wait 0.5"));
-        Assert.Equal(new[] { "OnClose", "event" }, s_Log);
+        Assert.Equal(new[] { "OnClose", "event" }, m_Log);
         Assert.True(popup == null);
     }
 
@@ -66,7 +66,7 @@ public class FrameworkTests
         Loading.Create("FrameworkPage", 0.5f);
         Assert.Contains("scene=FrameworkTest", Host.Run("wait 0.3"));
         Assert.Contains("scene=FrameworkPage", Host.Run("wait 0.5"));
-        Assert.Equal(new[] { "Init loaded=True loading=True", "OnLoadingRemoved loading=False" }, s_Log);
+        Assert.Equal(new[] { "Init loaded=True loading=True", "OnLoadingRemoved loading=False" }, m_Log);
     }
 
     [Fact]
@@ -78,10 +78,10 @@ public class FrameworkTests
         Host.Run("click Target");
         BlockLayer.Remove();
         Host.Run("wait 0.1", "click Target");
-        Assert.Equal(0, s_Clicks);
+        Assert.Equal(0, m_Clicks);
         BlockLayer.Remove();
         Host.Run("wait 0.1", "click Target");
-        Assert.Equal(1, s_Clicks);
+        Assert.Equal(1, m_Clicks);
     }
 
     [Fact]
