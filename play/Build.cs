@@ -10,7 +10,10 @@ public static class Build
 {
     public static Sprite Blank
     {
-        get { return UnityEngine.Sprite.Create(new Texture2D(64, 64) { name = "blank" }, new Rect(0, 0, 64, 64), Vector2.one * 0.5f); }
+        get
+        {
+            return UnityEngine.Sprite.Create(new Texture2D(64, 64) { name = "blank" }, new Rect(0, 0, 64, 64), Vector2.one * 0.5f);
+        }
     }
 
     /// <summary>The main camera and the UI root, for a scene.</summary>
@@ -44,7 +47,10 @@ public static class Build
     {
         var sr = Go(name, parent, x, y).AddComponent<SpriteRenderer>();
         sr.sprite = Blank;
-        if (w > 0) sr.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        if (w > 0)
+        {
+            sr.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
+        }
         return sr;
     }
 

@@ -28,7 +28,10 @@ public static class Level1Scene
             var dirt = Build.Add<RenderTexturePainter>(Target("ShoeDirt", zac, 0.9f, -3f, 2));
             view.kailingSlot = Build.Go("KailingSlot", zac, 0.4f, 1.9f).transform;
             view.ties = Build.Go("Ties", zac, 0.4f, 1.9f).AddComponent<Bone2D.Slot>();
-            foreach (var t in new[] { "B0", "P0", "PP0", "Y0" }) Build.Sprite(t, view.ties.transform, 0, 0).gameObject.SetActive(false);
+            foreach (var t in new[] { "B0", "P0", "PP0", "Y0" })
+            {
+                Build.Sprite(t, view.ties.transform, 0, 0).gameObject.SetActive(false);
+            }
 
             // The UI: top buttons hang from the top edge, btnProgress from the right, firstBar from the left.
             var ui = m.uiController = Build.Add<FreshenupUIController>(Build.Ui("UI", canvas, 0, 0, 768, 1136));

@@ -45,14 +45,24 @@ public static class Level2Scene
             // the bar meets only the one aimed at, zoomed in or not.
             var dents = Column("Dent", 3, -0.25f, view.newRing);
             var seams = Column("Seam", 4, 0.25f, view.newRing);
-            foreach (var s in seams) { Build.Go("p1", s.transform, -0.2f); Build.Go("p2", s.transform, 0.2f); }
+            foreach (var s in seams)
+            {
+                Build.Go("p1", s.transform, -0.2f);
+                Build.Go("p2", s.transform, 0.2f);
+            }
             var stains = Column("Stain", 4, 0.75f, view.newRing);
             var foams = stains.Select((s, i) => Faded(Build.Sprite("Foam" + (i + 1), s.transform, 0, 0, 0.5f, 0.5f))).ToArray();
             var scratches = Column("Scratch", 4, -0.25f, view.newRing, 1.25f);
             var holes = Column("Hole", 5, 0.25f, r, 1.25f);
-            foreach (var h in holes) Faded(h.GetComponent<SpriteRenderer>());
+            foreach (var h in holes)
+            {
+                Faded(h.GetComponent<SpriteRenderer>());
+            }
             var tip5 = Build.Go("Tip5", view.newRing);
-            foreach (var h in holes) Build.Go(h.name, tip5.transform, h.transform.localPosition.x, h.transform.localPosition.y);
+            foreach (var h in holes)
+            {
+                Build.Go(h.name, tip5.transform, h.transform.localPosition.x, h.transform.localPosition.y);
+            }
             tip5.SetActive(false);
             view.newRing.gameObject.SetActive(false);
 
@@ -133,7 +143,10 @@ public static class Level2Scene
         {
             GameObject go = null;
             go = Build.Button(prefix + i, bar, x, y - 58 * i, () => onClick(go), 54, 54).gameObject;
-            if (icon) Build.Image("Icon", go.transform, 0, 0, 50, 50).sprite.name = go.name;
+            if (icon)
+            {
+                Build.Image("Icon", go.transform, 0, 0, 50, 50).sprite.name = go.name;
+            }
         }
     }
 }

@@ -38,7 +38,10 @@ public static class Level4Scene
                 b.iapShopType = IapPopUp.IapShopType.Full_Content;
                 b.onClick.AddListener(view.ChangeCarColor);
                 b.isLocked = i == 3;
-                if (b.isLocked) Build.Image("Lock", icon.transform, 0, 0, 40, 40).raycastTarget = false;
+                if (b.isLocked)
+                {
+                    Build.Image("Lock", icon.transform, 0, 0, 40, 40).raycastTarget = false;
+                }
             }
             Build.Button("btnDone", ui.secondBar, 0, -250, ui.HideSecondBar, 90, 90);
             view.gameObject.SetActive(false);
@@ -72,7 +75,10 @@ public static class Level4Scene
     {
         var names = new[] { "btnHome", "btnStore", "btnMoregame", "btnProgress" };
         var top = new RectTransform[4];
-        for (int i = 0; i < 4; i++) top[i] = Build.Ui(names[i], ui, -300 + i * 200, 500, 90, 90);
+        for (int i = 0; i < 4; i++)
+        {
+            top[i] = Build.Ui(names[i], ui, -300 + i * 200, 500, 90, 90);
+        }
         return top;
     }
 

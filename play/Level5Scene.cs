@@ -23,7 +23,10 @@ public static class Level5Scene
         v.bgPaintSprite = RoomSprite(r, "BgPaint", 0, -3);
         v.bgUp = RoomSprite(r, "BgUp", 0, 2);
         var floor = Build.Sprite("Floor", r, 0.5f, -3, 5, 2).GetComponent<Collider2D>();
-        for (int i = 0; i < 4; i++) Build.Go("P" + i, floor.transform, i < 2 ? -2 : 2, i % 3 == 0 ? 0.7f : -0.7f);
+        for (int i = 0; i < 4; i++)
+        {
+            Build.Go("P" + i, floor.transform, i < 2 ? -2 : 2, i % 3 == 0 ? 0.7f : -0.7f);
+        }
         v.rubbish1 = Build.Sprite("Rubbish_1", r, 0.5f, -1.5f, 1.2f, 1);
         v.rubbish2 = Build.Sprite("Rubbish_2", r, 2.2f, -3.2f, 1.2f, 1);
         v.rubbish3 = Build.Sprite("Rubbish_3", r, -0.8f, -3.8f, 1.2f, 1);
@@ -151,7 +154,10 @@ public static class Level5Scene
     static SpriteRenderer RoomSprite(Transform room, string name, float x, float y, bool fx = false)
     {
         var sr = Build.Sprite(name, room, x, y);
-        if (fx) P("Particle", sr.transform);
+        if (fx)
+        {
+            P("Particle", sr.transform);
+        }
         return sr;
     }
 
@@ -186,9 +192,15 @@ public static class Level5Scene
             var t = Build.Add<ToolIconButton>(icon);
             t.iapShopType = IapPopUp.IapShopType.Full_Content;
             t.onClick.AddListener(click);
-            if (child != null) Build.Image(child, icon.transform, 0, 0, 60, 60).color = new Color(i * .2f % 1, 1 - i * .3f % 1, i * .45f % 1);
+            if (child != null)
+            {
+                Build.Image(child, icon.transform, 0, 0, 60, 60).color = new Color(i * .2f % 1, 1 - i * .3f % 1, i * .45f % 1);
+            }
             t.isLocked = i < locked;
-            if (t.isLocked) Build.Image("Lock", icon.transform, 25, -25, 40, 40);
+            if (t.isLocked)
+            {
+                Build.Image("Lock", icon.transform, 25, -25, 40, 40);
+            }
         }
         return bar;
     }

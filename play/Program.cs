@@ -23,7 +23,10 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            if (line.Trim().Length > 0) Console.WriteLine(Command(line.Trim()));
+            if (line.Trim().Length > 0)
+            {
+                Console.WriteLine(Command(line.Trim()));
+            }
         }
         PlayerPrefs.Save();
     }
@@ -35,7 +38,10 @@ public static class Program
         {
             for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
             {
-                if (Directory.Exists(Path.Combine(d.FullName, "Assets", "StreamingAssets"))) return d.FullName;
+                if (Directory.Exists(Path.Combine(d.FullName, "Assets", "StreamingAssets")))
+                {
+                    return d.FullName;
+                }
             }
         }
         throw new DirectoryNotFoundException("Assets/StreamingAssets not found");
@@ -91,7 +97,10 @@ public static class Program
                 output.AppendLine("unknown command: " + words[0] + " (wait S, click NAME, drag NAME TARGET [S], show [NAME])");
                 break;
         }
-        foreach (var log in EngineHost.Logs) output.AppendLine(log);
+        foreach (var log in EngineHost.Logs)
+        {
+            output.AppendLine(log);
+        }
         EngineHost.Logs.Clear();
         return output.Append(State()).ToString();
     }
@@ -155,7 +164,10 @@ public static class Program
     static string Describe(string name)
     {
         var go = Find(name);
-        if (go == null) return "no active object named " + name + "\n";
+        if (go == null)
+        {
+            return "no active object named " + name + "\n";
+        }
         var t = go.transform;
         var sb = new StringBuilder();
         sb.AppendFormat("{0}: active position={1} scale={2} rotation={3:F1}", name, t.position, t.localScale, t.localEulerAngles.z);
@@ -164,13 +176,31 @@ public static class Program
         var raw = go.GetComponent<RawImage>();
         var text = go.GetComponent<Text>();
         var anim = go.GetComponent<Spine.Unity.SkeletonAnimation>();
-        if (sr) sb.AppendFormat(" color={0} sprite={1}", sr.color, sr.sprite ? sr.sprite.name : "none");
-        if (img) sb.AppendFormat(" color={0} sprite={1} fill={2:F2}", img.color, img.sprite ? img.sprite.name : "none", img.fillAmount);
-        if (raw) sb.AppendFormat(" texture={0}", raw.texture ? raw.texture.name : "none");
-        if (text) sb.AppendFormat(" text=\"{0}\"", text.text);
-        if (anim) sb.AppendFormat(" animation={0}", anim.AnimationName);
+        if (sr)
+        {
+            sb.AppendFormat(" color={0} sprite={1}", sr.color, sr.sprite ? sr.sprite.name : "none");
+        }
+        if (img)
+        {
+            sb.AppendFormat(" color={0} sprite={1} fill={2:F2}", img.color, img.sprite ? img.sprite.name : "none", img.fillAmount);
+        }
+        if (raw)
+        {
+            sb.AppendFormat(" texture={0}", raw.texture ? raw.texture.name : "none");
+        }
+        if (text)
+        {
+            sb.AppendFormat(" text=\"{0}\"", text.text);
+        }
+        if (anim)
+        {
+            sb.AppendFormat(" animation={0}", anim.AnimationName);
+        }
         var toggle = go.GetComponent<Toggle>();
-        if (toggle) sb.AppendFormat(" isOn={0}", toggle.isOn);
+        if (toggle)
+        {
+            sb.AppendFormat(" isOn={0}", toggle.isOn);
+        }
         return sb.AppendLine().ToString();
     }
 }

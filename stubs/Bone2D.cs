@@ -10,7 +10,10 @@ namespace Bone2D
         // Shows the child of that index and hides the others.
         public int displayIndex
         {
-            get { return m_DisplayIndex; }
+            get
+            {
+                return m_DisplayIndex;
+            }
             set
             {
                 m_DisplayIndex = value;

@@ -29,15 +29,27 @@ namespace UnityEngine
         static string m_PendingScene;
         internal static string m_SceneName = "";
 
-        public static void RegisterScene(string name, Action build) { m_Scenes[name] = build; }
+        public static void RegisterScene(string name, Action build)
+        {
+            m_Scenes[name] = build;
+        }
 
-        public static void RegisterPrefab(string name, Func<GameObject> build) { m_Prefabs[name] = build; }
+        public static void RegisterPrefab(string name, Func<GameObject> build)
+        {
+            m_Prefabs[name] = build;
+        }
 
         /// <summary>Forgets every object and all engine state, and sets the asset and save folders.</summary>
         public static void Setup(string streamingAssets, string persistentData)
         {
-            foreach (var c in m_Components) c.m_Destroyed = true;
-            foreach (var g in m_GameObjects) g.m_Destroyed = true;
+            foreach (var c in m_Components)
+            {
+                c.m_Destroyed = true;
+            }
+            foreach (var g in m_GameObjects)
+            {
+                g.m_Destroyed = true;
+            }
             m_Components.Clear();
             m_GameObjects.Clear();
             m_Coroutines.Clear();
@@ -77,19 +89,38 @@ namespace UnityEngine
 
         internal static void RequestScene(string name)
         {
-            if (m_Scenes.ContainsKey(name)) m_PendingScene = name;
-            else LoadScene(name);
+            if (m_Scenes.ContainsKey(name))
+            {
+                m_PendingScene = name;
+            }
+            else
+            {
+                LoadScene(name);
+            }
         }
 
-        public static void PointerDown(Vector2 screen) { Input.m_Position = screen; Input.m_PendingDown = true; }
+        public static void PointerDown(Vector2 screen)
+        {
+            Input.m_Position = screen;
+            Input.m_PendingDown = true;
+        }
 
-        public static void PointerMove(Vector2 screen) { Input.m_Position = screen; }
+        public static void PointerMove(Vector2 screen)
+        {
+            Input.m_Position = screen;
+        }
 
-        public static void PointerUp() { Input.m_PendingUp = true; }
+        public static void PointerUp()
+        {
+            Input.m_PendingUp = true;
+        }
 
         public static void Run(float seconds)
         {
-            for (int i = 0, n = (int)Math.Round(seconds / FrameTime); i < n; i++) Step();
+            for (int i = 0, n = (int)Math.Round(seconds / FrameTime); i < n; i++)
+            {
+                Step();
+            }
         }
 
         public static void Step()
@@ -102,7 +133,13 @@ namespace UnityEngine
                 b.m_Started = true;
                 Call(b, "Start");
             }
-            foreach (var b in behaviours.Where(b => b.m_Started)) if (b.isActiveAndEnabled) Call(b, "Update");
+            foreach (var b in behaviours.Where(b => b.m_Started))
+            {
+                if (b.isActiveAndEnabled)
+                {
+                    Call(b, "Update");
+                }
+            }
             RunCoroutines(false);
             foreach (var inv in m_Invokes.Where(i => i.Key <= Time.time + 1e-4f).ToList())
             {
@@ -133,7 +170,10 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                if (e is TargetInvocationException && e.InnerException != null)
+                {
+                    e = e.InnerException;
+                }
                 Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
             }
         }
@@ -142,7 +182,10 @@ namespace UnityEngine
         {
             var key = type.FullName + "." + name + "/" + args;
             MethodInfo m;
-            if (m_Methods.TryGetValue(key, out m)) return m;
+            if (m_Methods.TryGetValue(key, out m))
+            {
+                return m;
+            }
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -155,11 +198,17 @@ namespace UnityEngine
         internal static void Call(Component c, string name)
         {
             var m = FindMethod(c.GetType(), name, 0);
-            if (m == null) return;
+            if (m == null)
+            {
+                return;
+            }
             Safe(() =>
             {
                 var r = m.Invoke(c, null) as IEnumerator;
-                if (r != null) ((MonoBehaviour)c).StartCoroutine(r);
+                if (r != null)
+                {
+                    ((MonoBehaviour)c).StartCoroutine(r);
+                }
             });
         }
 
@@ -179,9 +228,15 @@ namespace UnityEngine
         static void Awaken(Component c)
         {
             c.m_Awoken = true;
-            if (c is MonoBehaviour) Call(c, "Awake");
+            if (c is MonoBehaviour)
+            {
+                Call(c, "Awake");
+            }
             var b = c as Behaviour;
-            if (b != null && b.isActiveAndEnabled) Call(b, "OnEnable");
+            if (b != null && b.isActiveAndEnabled)
+            {
+                Call(b, "OnEnable");
+            }
         }
 
         internal static T Build<T>(Func<T> build)
@@ -200,10 +255,16 @@ namespace UnityEngine
             {
                 var pending = m_PendingComponents.ToList();
                 m_PendingComponents.Clear();
-                foreach (var c in pending) c.m_Pending = false;
                 foreach (var c in pending)
                 {
-                    if (!c.m_Destroyed && !c.m_Awoken && c.gameObject.activeInHierarchy) Awaken(c);
+                    c.m_Pending = false;
+                }
+                foreach (var c in pending)
+                {
+                    if (!c.m_Destroyed && !c.m_Awoken && c.gameObject.activeInHierarchy)
+                    {
+                        Awaken(c);
+                    }
                 }
             }
             return result;
@@ -218,7 +279,10 @@ namespace UnityEngine
             return Build(() =>
             {
                 var go = original.m_PrefabBuilder();
-                if (parent != null) go.transform.SetParent(parent, false);
+                if (parent != null)
+                {
+                    go.transform.SetParent(parent, false);
+                }
                 return go;
             });
         }
@@ -227,20 +291,35 @@ namespace UnityEngine
         internal static void HierarchyChanged(GameObject go, bool was)
         {
             bool now = go.activeInHierarchy;
-            if (was == now) return;
+            if (was == now)
+            {
+                return;
+            }
             foreach (var c in Subtree(go.transform, true))
             {
-                if (c.m_Pending || c.m_Destroyed) continue;
+                if (c.m_Pending || c.m_Destroyed)
+                {
+                    continue;
+                }
                 var b = c as Behaviour;
                 if (now)
                 {
-                    if (!c.m_Awoken) Awaken(c);
-                    else if (b != null && b.isActiveAndEnabled) Call(b, "OnEnable");
+                    if (!c.m_Awoken)
+                    {
+                        Awaken(c);
+                    }
+                    else if (b != null && b.isActiveAndEnabled)
+                    {
+                        Call(b, "OnEnable");
+                    }
                 }
                 else if (c.m_Awoken && b != null && b.enabled)
                 {
                     Call(b, "OnDisable");
-                    foreach (var co in m_Coroutines.Where(x => x.m_Owner == (object)c)) co.m_Done = true;
+                    foreach (var co in m_Coroutines.Where(x => x.m_Owner == (object)c))
+                    {
+                        co.m_Done = true;
+                    }
                 }
             }
         }
@@ -249,9 +328,15 @@ namespace UnityEngine
         static List<Component> Subtree(Transform t, bool self)
         {
             var list = new List<Component>();
-            if (!self && !t.gameObject.m_ActiveSelf) return list;
+            if (!self && !t.gameObject.m_ActiveSelf)
+            {
+                return list;
+            }
             list.AddRange(t.gameObject.m_Components);
-            foreach (var c in t.m_Children.ToList()) list.AddRange(Subtree(c, false));
+            foreach (var c in t.m_Children.ToList())
+            {
+                list.AddRange(Subtree(c, false));
+            }
             return list;
         }
 
@@ -262,7 +347,10 @@ namespace UnityEngine
 
         internal static void DestroyNow(Object o)
         {
-            if (!o) return;
+            if (!o)
+            {
+                return;
+            }
             var go = o as GameObject;
             var comp = o as Component;
             if (go != null)
@@ -274,7 +362,10 @@ namespace UnityEngine
                 }
                 var all = new List<Component>();
                 Collect(go.transform, all);
-                foreach (var c in all.Where(c => c.m_Awoken && c is MonoBehaviour)) Call(c, "OnDestroy");
+                foreach (var c in all.Where(c => c.m_Awoken && c is MonoBehaviour))
+                {
+                    Call(c, "OnDestroy");
+                }
                 foreach (var c in all)
                 {
                     c.m_Destroyed = true;
@@ -283,13 +374,22 @@ namespace UnityEngine
                     m_GameObjects.Remove(c.gameObject);
                 }
                 var p = go.transform.parent;
-                if (p != null) p.m_Children.Remove(go.transform);
+                if (p != null)
+                {
+                    p.m_Children.Remove(go.transform);
+                }
             }
             else if (comp != null && !(comp is Transform))
             {
                 var b = comp as Behaviour;
-                if (b != null && b.m_Awoken && b.isActiveAndEnabled) Call(b, "OnDisable");
-                if (comp.m_Awoken && comp is MonoBehaviour) Call(comp, "OnDestroy");
+                if (b != null && b.m_Awoken && b.isActiveAndEnabled)
+                {
+                    Call(b, "OnDisable");
+                }
+                if (comp.m_Awoken && comp is MonoBehaviour)
+                {
+                    Call(comp, "OnDestroy");
+                }
                 comp.m_Destroyed = true;
                 comp.gameObject.m_Components.Remove(comp);
                 m_Components.Remove(comp);
@@ -303,7 +403,10 @@ namespace UnityEngine
         static void Collect(Transform t, List<Component> all)
         {
             all.AddRange(t.gameObject.m_Components);
-            foreach (var c in t.m_Children) Collect(c, all);
+            foreach (var c in t.m_Children)
+            {
+                Collect(c, all);
+            }
         }
 
         internal static void Advance(Coroutine co)
@@ -316,7 +419,10 @@ namespace UnityEngine
                 if (!moved)
                 {
                     co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0) co.m_Done = true;
+                    if (co.m_Stack.Count == 0)
+                    {
+                        co.m_Done = true;
+                    }
                     continue;
                 }
                 var y = top.Current;
@@ -328,7 +434,10 @@ namespace UnityEngine
                 }
                 else if (custom != null)
                 {
-                    if (!custom.keepWaiting) continue;
+                    if (!custom.keepWaiting)
+                    {
+                        continue;
+                    }
                 }
                 else if (y is IEnumerator)
                 {
@@ -336,7 +445,10 @@ namespace UnityEngine
                     continue;
                 }
                 co.m_Wait = y ?? m_NextFrame;
-                if (!(y is YieldInstruction) && !(y is CustomYieldInstruction)) co.m_Wait = m_NextFrame;
+                if (!(y is YieldInstruction) && !(y is CustomYieldInstruction))
+                {
+                    co.m_Wait = m_NextFrame;
+                }
                 return;
             }
         }
@@ -344,10 +456,22 @@ namespace UnityEngine
         static bool Ready(Coroutine co, bool endOfFrame)
         {
             var w = co.m_Wait;
-            if (w is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
-            if (w is WaitForSeconds) return Time.time >= co.m_WaitUntil - 1e-4f;
-            if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
+            if (w is WaitForEndOfFrame)
+            {
+                return endOfFrame;
+            }
+            if (endOfFrame)
+            {
+                return false;
+            }
+            if (w is WaitForSeconds)
+            {
+                return Time.time >= co.m_WaitUntil - 1e-4f;
+            }
+            if (w is CustomYieldInstruction)
+            {
+                return !((CustomYieldInstruction)w).keepWaiting;
+            }
             return true;
         }
 
@@ -355,9 +479,18 @@ namespace UnityEngine
         {
             foreach (var co in m_Coroutines.ToList())
             {
-                if (co.m_Done) continue;
-                if (!co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy) co.m_Done = true;
-                else if (Ready(co, endOfFrame)) Advance(co);
+                if (co.m_Done)
+                {
+                    continue;
+                }
+                if (!co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy)
+                {
+                    co.m_Done = true;
+                }
+                else if (Ready(co, endOfFrame))
+                {
+                    Advance(co);
+                }
             }
             m_Coroutines.RemoveAll(c => c.m_Done);
         }
@@ -366,16 +499,28 @@ namespace UnityEngine
         internal static Dictionary<Transform, int> DrawOrder()
         {
             var order = new Dictionary<Transform, int>();
-            foreach (var g in m_GameObjects.Where(g => g.transform.parent == null).ToList()) Number(g.transform, order);
+            foreach (var g in m_GameObjects.Where(g => g.transform.parent == null).ToList())
+            {
+                Number(g.transform, order);
+            }
             return order;
         }
 
         static void Number(Transform t, Dictionary<Transform, int> order)
         {
             order[t] = order.Count;
-            foreach (var c in t.m_Children) Number(c, order);
+            foreach (var c in t.m_Children)
+            {
+                Number(c, order);
+            }
         }
 
-        public static string SceneName { get { return m_SceneName; } }
+        public static string SceneName
+        {
+            get
+            {
+                return m_SceneName;
+            }
+        }
     }
 }

@@ -10,7 +10,13 @@ public class PluginManager
     bool m_Paid;
     readonly HashSet<string> m_Bought = new HashSet<string>();
 
-    public bool IsAdRemovedByIAP { get { return m_Paid; } }
+    public bool IsAdRemovedByIAP
+    {
+        get
+        {
+            return m_Paid;
+        }
+    }
 
     public bool IsPurchased(string productId)
     {
@@ -19,7 +25,10 @@ public class PluginManager
 
     public void Purchase(string productId, Action<bool> onResult)
     {
-        if (m_Paid) m_Bought.Add(productId);
+        if (m_Paid)
+        {
+            m_Bought.Add(productId);
+        }
         onResult(m_Paid);
     }
 
@@ -28,6 +37,9 @@ public class PluginManager
     public void SetPaid(bool paid)
     {
         m_Paid = paid;
-        if (!paid) m_Bought.Clear();
+        if (!paid)
+        {
+            m_Bought.Clear();
+        }
     }
 }

@@ -5,7 +5,10 @@ using UnityEngine;
 
 public class RenderTexturePainter : MonoBehaviour
 {
-    public enum PaintType { DrawLine, DrawColorfulLine }
+    public enum PaintType
+    {
+        DrawLine, DrawColorfulLine
+    }
 
     public Material canvasMat;
     public PaintType paintType;

@@ -17,7 +17,10 @@ namespace Spine
         public Slot FindSlot(string name)
         {
             Slot slot;
-            if (!m_Slots.TryGetValue(name, out slot)) m_Slots[name] = slot = new Slot();
+            if (!m_Slots.TryGetValue(name, out slot))
+            {
+                m_Slots[name] = slot = new Slot();
+            }
             return slot;
         }
     }

@@ -14,9 +14,22 @@ namespace UnityEngine
         internal bool m_Destroyed;
         string m_Name = "";
 
-        public virtual string name { get { return m_Name; } set { m_Name = value; } }
+        public virtual string name
+        {
+            get
+            {
+                return m_Name;
+            }
+            set
+            {
+                m_Name = value;
+            }
+        }
 
-        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
+        static bool IsNull(Object o)
+        {
+            return ReferenceEquals(o, null) || o.m_Destroyed;
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -24,22 +37,40 @@ namespace UnityEngine
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
 
-        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
 
-        public static implicit operator bool(Object o) { return !IsNull(o); }
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
 
-        public override bool Equals(object o) { return o is Object && this == (Object)o; }
+        public override bool Equals(object o)
+        {
+            return o is Object && this == (Object)o;
+        }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
 
         public static void Destroy(Object o)
         {
-            if (o) EngineHost.QueueDestroy(o);
+            if (o)
+            {
+                EngineHost.QueueDestroy(o);
+            }
         }
 
         public static void DestroyImmediate(Object o, bool allowDestroyingAssets = false)
         {
-            if (o) EngineHost.DestroyNow(o);
+            if (o)
+            {
+                EngineHost.DestroyNow(o);
+            }
         }
 
         public static GameObject Instantiate(GameObject original, Transform parent = null)
@@ -92,20 +123,44 @@ namespace UnityEngine
             m_PrefabBuilder = prefabBuilder;
         }
 
-        public Transform transform { get { return m_Transform; } }
+        public Transform transform
+        {
+            get
+            {
+                return m_Transform;
+            }
+        }
 
-        public GameObject gameObject { get { return this; } }
+        public GameObject gameObject
+        {
+            get
+            {
+                return this;
+            }
+        }
 
-        public bool activeSelf { get { return m_ActiveSelf; } }
+        public bool activeSelf
+        {
+            get
+            {
+                return m_ActiveSelf;
+            }
+        }
 
         public bool activeInHierarchy
         {
-            get { return m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy); }
+            get
+            {
+                return m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
+            }
         }
 
         public void SetActive(bool value)
         {
-            if (value == m_ActiveSelf) return;
+            if (value == m_ActiveSelf)
+            {
+                return;
+            }
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
             EngineHost.HierarchyChanged(this, was);
@@ -118,7 +173,10 @@ namespace UnityEngine
             EngineHost.m_Components.Add(c);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
 
         public Component AddComponent(Type type)
         {
@@ -140,7 +198,10 @@ namespace UnityEngine
             old.m_Destroyed = true;
         }
 
-        public T GetComponent<T>() { return m_Components.OfType<T>().FirstOrDefault(); }
+        public T GetComponent<T>()
+        {
+            return m_Components.OfType<T>().FirstOrDefault();
+        }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -150,7 +211,10 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            if (includeInactive || activeInHierarchy) Collect(m_Transform, includeInactive, list);
+            if (includeInactive || activeInHierarchy)
+            {
+                Collect(m_Transform, includeInactive, list);
+            }
             return list.ToArray();
         }
 
@@ -159,7 +223,10 @@ namespace UnityEngine
             list.AddRange(t.gameObject.m_Components.OfType<T>());
             foreach (var c in t.m_Children)
             {
-                if (includeInactive || c.gameObject.m_ActiveSelf) Collect(c, includeInactive, list);
+                if (includeInactive || c.gameObject.m_ActiveSelf)
+                {
+                    Collect(c, includeInactive, list);
+                }
             }
         }
 
@@ -168,7 +235,10 @@ namespace UnityEngine
             for (var t = m_Transform; t != null; t = t.m_Parent)
             {
                 var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
+                if (c != null)
+                {
+                    return c;
+                }
             }
             return default(T);
         }
@@ -179,8 +249,14 @@ namespace UnityEngine
             {
                 var m = EngineHost.FindMethod(c.GetType(), methodName, 1);
                 var m0 = EngineHost.FindMethod(c.GetType(), methodName, 0);
-                if (m != null) m.Invoke(c, new[] { value });
-                else if (m0 != null) m0.Invoke(c, null);
+                if (m != null)
+                {
+                    m.Invoke(c, new[] { value });
+                }
+                else if (m0 != null)
+                {
+                    m0.Invoke(c, null);
+                }
             }
         }
 
@@ -204,15 +280,63 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Pending;
 
-        public GameObject gameObject { get { return m_GameObject; } }
-        public Transform transform { get { return m_GameObject.transform; } }
-        public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
-        public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessageUpwards(string methodName, object value = null) { m_GameObject.SendMessageUpwards(methodName, value); }
+        public GameObject gameObject
+        {
+            get
+            {
+                return m_GameObject;
+            }
+        }
+
+        public Transform transform
+        {
+            get
+            {
+                return m_GameObject.transform;
+            }
+        }
+
+        public override string name
+        {
+            get
+            {
+                return m_GameObject.name;
+            }
+            set
+            {
+                m_GameObject.name = value;
+            }
+        }
+
+        public T GetComponent<T>()
+        {
+            return m_GameObject.GetComponent<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive = false)
+        {
+            return m_GameObject.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return m_GameObject.GetComponentInParent<T>();
+        }
+
+        public void SendMessage(string methodName, object value = null)
+        {
+            m_GameObject.SendMessage(methodName, value);
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null)
+        {
+            m_GameObject.SendMessageUpwards(methodName, value);
+        }
     }
 
     public class Behaviour : Component
@@ -221,10 +345,16 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get
+            {
+                return m_Enabled;
+            }
             set
             {
-                if (value == m_Enabled) return;
+                if (value == m_Enabled)
+                {
+                    return;
+                }
                 m_Enabled = value;
                 if (m_Awoken && !m_Destroyed && gameObject.activeInHierarchy)
                 {
@@ -233,25 +363,56 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return m_Enabled && !m_Destroyed && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled
+        {
+            get
+            {
+                return m_Enabled && !m_Destroyed && gameObject.activeInHierarchy;
+            }
+        }
     }
 
-    public class YieldInstruction { }
+    public class YieldInstruction
+    {
+    }
 
     public class WaitForSeconds : YieldInstruction
     {
         internal float m_Seconds;
-        public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+
+        public WaitForSeconds(float seconds)
+        {
+            m_Seconds = seconds;
+        }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
+    public class WaitForEndOfFrame : YieldInstruction
+    {
+    }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
+        public abstract bool keepWaiting
+        {
+            get;
+        }
+
+        public object Current
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public void Reset()
+        {
+        }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -283,14 +444,20 @@ namespace UnityEngine
 
         public void StopAllCoroutines()
         {
-            foreach (var co in EngineHost.m_Coroutines.Where(c => c.m_Owner == (object)this)) co.m_Done = true;
+            foreach (var co in EngineHost.m_Coroutines.Where(c => c.m_Owner == (object)this))
+            {
+                co.m_Done = true;
+            }
         }
 
         public void Invoke(string methodName, float time)
         {
             EngineHost.m_Invokes.Add(new KeyValuePair<float, Action>(Time.time + time, () =>
             {
-                if (this) EngineHost.Call(this, methodName);
+                if (this)
+                {
+                    EngineHost.Call(this, methodName);
+                }
             }));
         }
     }
@@ -310,37 +477,96 @@ namespace UnityEngine
             t.m_LocalScale = m_LocalScale;
             t.m_Parent = m_Parent;
             t.m_Children = m_Children;
-            foreach (var c in m_Children) c.m_Parent = t;
-            if (m_Parent != null) m_Parent.m_Children[m_Parent.m_Children.IndexOf(this)] = t;
+            foreach (var c in m_Children)
+            {
+                c.m_Parent = t;
+            }
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children[m_Parent.m_Children.IndexOf(this)] = t;
+            }
             gameObject.m_Transform = t;
             gameObject.ReplaceComponent(this, t);
         }
 
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+        public Vector3 localPosition
+        {
+            get
+            {
+                return m_LocalPosition;
+            }
+            set
+            {
+                m_LocalPosition = value;
+            }
+        }
+
+        public Quaternion localRotation
+        {
+            get
+            {
+                return m_LocalRotation;
+            }
+            set
+            {
+                m_LocalRotation = value;
+            }
+        }
+
+        public Vector3 localScale
+        {
+            get
+            {
+                return m_LocalScale;
+            }
+            set
+            {
+                m_LocalScale = value;
+            }
+        }
 
         public Vector3 localEulerAngles
         {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            get
+            {
+                return m_LocalRotation.eulerAngles;
+            }
+            set
+            {
+                m_LocalRotation = Quaternion.Euler(value);
+            }
         }
 
         public Quaternion rotation
         {
-            get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            get
+            {
+                return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+            }
+            set
+            {
+                m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+            }
         }
 
         public Vector3 lossyScale
         {
-            get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
+            get
+            {
+                return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
+            }
         }
 
         public Vector3 position
         {
-            get { return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition); }
-            set { m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+            get
+            {
+                return m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
+            }
+            set
+            {
+                m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
+            }
         }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -355,19 +581,41 @@ namespace UnityEngine
             return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
         }
 
-        static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+        static float Div(float a, float b)
+        {
+            return b == 0 ? 0 : a / b;
+        }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
+        public Transform parent
+        {
+            get
+            {
+                return m_Parent;
+            }
+            set
+            {
+                SetParent(value, true);
+            }
+        }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
-            if (p == m_Parent) return;
+            if (p == m_Parent)
+            {
+                return;
+            }
             bool was = gameObject.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
-            if (m_Parent != null) m_Parent.m_Children.Remove(this);
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+            }
             m_Parent = p;
-            if (p != null) p.m_Children.Add(this);
+            if (p != null)
+            {
+                p.m_Children.Add(this);
+            }
             if (worldPositionStays)
             {
                 position = pos;
@@ -378,9 +626,18 @@ namespace UnityEngine
             EngineHost.HierarchyChanged(gameObject, was);
         }
 
-        public int childCount { get { return m_Children.Count; } }
+        public int childCount
+        {
+            get
+            {
+                return m_Children.Count;
+            }
+        }
 
-        public Transform GetChild(int index) { return m_Children[index]; }
+        public Transform GetChild(int index)
+        {
+            return m_Children[index];
+        }
 
         public Transform Find(string path)
         {
@@ -388,25 +645,43 @@ namespace UnityEngine
             foreach (var part in path.Split('/'))
             {
                 t = t.m_Children.FirstOrDefault(c => c.name == part);
-                if (t == null) return null;
+                if (t == null)
+                {
+                    return null;
+                }
             }
             return t;
         }
 
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
+        public int GetSiblingIndex()
+        {
+            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
+        }
 
         public void SetSiblingIndex(int index)
         {
-            if (m_Parent == null) return;
+            if (m_Parent == null)
+            {
+                return;
+            }
             m_Parent.m_Children.Remove(this);
             m_Parent.m_Children.Insert(Math.Min(index, m_Parent.m_Children.Count), this);
         }
 
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void SetAsLastSibling()
+        {
+            SetSiblingIndex(int.MaxValue);
+        }
 
-        public void Rotate(float x, float y, float z) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z); }
+        public void Rotate(float x, float y, float z)
+        {
+            m_LocalRotation = m_LocalRotation * Quaternion.Euler(x, y, z);
+        }
 
-        public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
+        public IEnumerator GetEnumerator()
+        {
+            return m_Children.ToList().GetEnumerator();
+        }
     }
 
     public class RectTransform : Transform
@@ -415,20 +690,43 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition
         {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+            get
+            {
+                return localPosition;
+            }
+            set
+            {
+                localPosition = new Vector3(value.x, value.y, localPosition.z);
+            }
         }
     }
 
     public static class Time
     {
-        public static float deltaTime { get { return EngineHost.FrameTime; } }
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
+        public static float deltaTime
+        {
+            get
+            {
+                return EngineHost.FrameTime;
+            }
+        }
+
+        public static float time
+        {
+            get; internal set;
+        }
+
+        public static int frameCount
+        {
+            get; internal set;
+        }
     }
 
     public static class Debug
     {
-        public static void LogError(object message) { EngineHost.Logs.Add("Error: " + message); }
+        public static void LogError(object message)
+        {
+            EngineHost.Logs.Add("Error: " + message);
+        }
     }
 }

@@ -8,19 +8,43 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsPlayer, IPhonePlayer, Android }
+    public enum RuntimePlatform
+    {
+        WindowsPlayer, IPhonePlayer, Android
+    }
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
-        public static string streamingAssetsPath { get; internal set; }
-        public static string persistentDataPath { get; internal set; }
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                return RuntimePlatform.WindowsPlayer;
+            }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get; internal set;
+        }
+
+        public static string persistentDataPath
+        {
+            get; internal set;
+        }
     }
 
     public static class Screen
     {
-        public static int width { get; internal set; }
-        public static int height { get; internal set; }
+        public static int width
+        {
+            get; internal set;
+        }
+
+        public static int height
+        {
+            get; internal set;
+        }
     }
 
     public struct Touch
@@ -34,13 +58,49 @@ namespace UnityEngine
         internal static bool m_PendingDown, m_PendingUp;
         static bool m_Held, m_Down, m_Up;
 
-        public static bool multiTouchEnabled { get; set; }
-        public static Vector3 mousePosition { get { return m_Position; } }
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static bool GetMouseButton(int button) { return button == 0 && m_Held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && m_Down; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && m_Up; }
+        public static bool multiTouchEnabled
+        {
+            get; set;
+        }
+
+        public static Vector3 mousePosition
+        {
+            get
+            {
+                return m_Position;
+            }
+        }
+
+        public static int touchCount
+        {
+            get
+            {
+                return 0;
+            }
+        }
+
+        public static Touch[] touches
+        {
+            get
+            {
+                return new Touch[0];
+            }
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && m_Held;
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button == 0 && m_Down;
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button == 0 && m_Up;
+        }
 
         internal static void Reset()
         {
@@ -53,10 +113,19 @@ namespace UnityEngine
         {
             m_Down = m_PendingDown && !m_Held;
             m_Up = m_PendingUp && m_Held && !m_Down;
-            if (m_Down) m_Held = true;
-            if (m_Up) m_Held = false;
+            if (m_Down)
+            {
+                m_Held = true;
+            }
+            if (m_Up)
+            {
+                m_Held = false;
+            }
             m_PendingDown = false;
-            if (!m_Down) m_PendingUp = false;
+            if (!m_Down)
+            {
+                m_PendingUp = false;
+            }
         }
     }
 
@@ -64,7 +133,13 @@ namespace UnityEngine
     {
         static Dictionary<string, string> m_Values = new Dictionary<string, string>();
 
-        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+        static string FilePath
+        {
+            get
+            {
+                return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+            }
+        }
 
         internal static void Load()
         {
@@ -79,7 +154,10 @@ namespace UnityEngine
             return m_Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue;
         }
 
-        public static void SetInt(string key, int value) { m_Values[key] = value.ToString(); }
+        public static void SetInt(string key, int value)
+        {
+            m_Values[key] = value.ToString();
+        }
 
         public static void Save()
         {
@@ -88,9 +166,15 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode
+    {
+        Repeat, Clamp
+    }
 
-    public enum TextureFormat { ARGB32, RGBA32 }
+    public enum TextureFormat
+    {
+        ARGB32, RGBA32
+    }
 
     public class Texture : Object
     {
@@ -106,14 +190,21 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) { }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+        {
+        }
 
-        public void Apply() { }
+        public void Apply()
+        {
+        }
     }
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture active { get; set; }
+        public static RenderTexture active
+        {
+            get; set;
+        }
 
         public RenderTexture(int width, int height, int depth)
         {
@@ -121,12 +212,17 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public void Release() { }
+        public void Release()
+        {
+        }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
+        public Texture2D texture
+        {
+            get; private set;
+        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -136,23 +232,37 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Texture mainTexture { get; set; }
-        public void SetFloat(string property, float value) { }
+        public Texture mainTexture
+        {
+            get; set;
+        }
+
+        public void SetFloat(string property, float value)
+        {
+        }
     }
 
     public static class Graphics
     {
-        public static void SetRenderTarget(RenderTexture rt) { RenderTexture.active = rt; }
+        public static void SetRenderTarget(RenderTexture rt)
+        {
+            RenderTexture.active = rt;
+        }
     }
 
     public static class GL
     {
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+        }
     }
 
     public static class QualitySettings
     {
-        public static int antiAliasing { get; set; }
+        public static int antiAliasing
+        {
+            get; set;
+        }
     }
 
     public class Camera : Behaviour
@@ -162,10 +272,19 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera"); }
+            get
+            {
+                return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
+            }
         }
 
-        float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+        float UnitsPerPixel
+        {
+            get
+            {
+                return 2f * orthographicSize / Screen.height;
+            }
+        }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
@@ -179,7 +298,9 @@ namespace UnityEngine
             return new Vector3((p.x - c.x) / UnitsPerPixel + Screen.width / 2f, (p.y - c.y) / UnitsPerPixel + Screen.height / 2f, p.z - c.z);
         }
 
-        public void Render() { }
+        public void Render()
+        {
+        }
     }
 
     public class Renderer : Component
@@ -197,16 +318,34 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public bool isPlaying
+        {
+            get; private set;
+        }
+
+        public void Play()
+        {
+            isPlaying = true;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
+        }
     }
 
     public class Animator : Behaviour
     {
         /// <summary>The state last played (the stand-in's own, as nothing is animated).</summary>
-        public string playingState { get; private set; }
-        public void Play(string stateName) { playingState = stateName; }
+        public string playingState
+        {
+            get; private set;
+        }
+
+        public void Play(string stateName)
+        {
+            playingState = stateName;
+        }
     }
 
     public class AudioClip : Object
@@ -219,8 +358,14 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1;
-        public void Play() { }
-        public void Stop() { }
+
+        public void Play()
+        {
+        }
+
+        public void Stop()
+        {
+        }
     }
 
     public class Canvas : Behaviour
@@ -230,13 +375,23 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        public static float volume { get; set; }
+        public static float volume
+        {
+            get; set;
+        }
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        internal virtual Vector2 LocalSize { get { return Vector2.zero; } }
+
+        internal virtual Vector2 LocalSize
+        {
+            get
+            {
+                return Vector2.zero;
+            }
+        }
 
         public Bounds bounds
         {
@@ -252,7 +407,14 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        internal override Vector2 LocalSize { get { return size; } }
+
+        internal override Vector2 LocalSize
+        {
+            get
+            {
+                return size;
+            }
+        }
     }
 
     public static class Physics2D
@@ -289,21 +451,52 @@ namespace UnityEngine
             }
         }
 
-        static int Big(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
+        static int Big(byte[] b, int i)
+        {
+            return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
+        }
 
-        public string error { get; private set; }
+        public string error
+        {
+            get; private set;
+        }
+
         // As a download, it is done from the next frame on.
-        public bool isDone { get { return Time.frameCount > m_Frame; } }
-        public override bool keepWaiting { get { return !isDone; } }
+        public bool isDone
+        {
+            get
+            {
+                return Time.frameCount > m_Frame;
+            }
+        }
+
+        public override bool keepWaiting
+        {
+            get
+            {
+                return !isDone;
+            }
+        }
 
         public Texture2D texture
         {
-            get { return error == null ? new Texture2D(m_Width, m_Height) { name = m_Path } : new Texture2D(8, 8) { name = "?" }; }
+            get
+            {
+                return error == null ? new Texture2D(m_Width, m_Height) { name = m_Path } : new Texture2D(8, 8) { name = "?" };
+            }
         }
 
-        public Texture2D textureNonReadable { get { return texture; } }
+        public Texture2D textureNonReadable
+        {
+            get
+            {
+                return texture;
+            }
+        }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+        }
     }
 
     public static class Resources
@@ -326,6 +519,9 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static void LoadScene(string sceneName) { EngineHost.RequestScene(sceneName); }
+        public static void LoadScene(string sceneName)
+        {
+            EngineHost.RequestScene(sceneName);
+        }
     }
 }

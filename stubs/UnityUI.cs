@@ -15,15 +15,37 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { m_Calls.Add(call); }
-        public void Invoke() { foreach (var c in m_Calls.ToList()) c(); }
+
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (var c in m_Calls.ToList())
+            {
+                c();
+            }
+        }
     }
 
     public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { m_Calls.Add(call); }
-        public void Invoke(T0 arg0) { foreach (var c in m_Calls.ToList()) c(arg0); }
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var c in m_Calls.ToList())
+            {
+                c(arg0);
+            }
+        }
     }
 }
 
@@ -33,7 +55,14 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
+
+        public RectTransform rectTransform
+        {
+            get
+            {
+                return (RectTransform)transform;
+            }
+        }
 
         internal bool Contains(Vector3 world)
         {
@@ -57,7 +86,10 @@ namespace UnityEngine.UI
 
         public void SetNativeSize()
         {
-            if (texture) rectTransform.sizeDelta = new Vector2(texture.width, texture.height);
+            if (texture)
+            {
+                rectTransform.sizeDelta = new Vector2(texture.width, texture.height);
+            }
         }
     }
 
@@ -68,7 +100,9 @@ namespace UnityEngine.UI
 
     public class Button : Behaviour, EventSystems.IPointerClickHandler
     {
-        public class ButtonClickedEvent : Events.UnityEvent { }
+        public class ButtonClickedEvent : Events.UnityEvent
+        {
+        }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
@@ -80,7 +114,9 @@ namespace UnityEngine.UI
 
     public class Toggle : Behaviour, EventSystems.IPointerClickHandler
     {
-        public class ToggleEvent : Events.UnityEvent<bool> { }
+        public class ToggleEvent : Events.UnityEvent<bool>
+        {
+        }
 
         bool m_IsOn;
         public Graphic graphic;
@@ -88,10 +124,16 @@ namespace UnityEngine.UI
 
         public bool isOn
         {
-            get { return m_IsOn; }
+            get
+            {
+                return m_IsOn;
+            }
             set
             {
-                if (value == m_IsOn) return;
+                if (value == m_IsOn)
+                {
+                    return;
+                }
                 m_IsOn = value;
                 onValueChanged.Invoke(value);
             }
@@ -112,30 +154,51 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition;
     }
 
-    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerClickHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
 
-    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
 
-    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IDragHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
 
-    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IEndDragHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
 
     /// <summary>The one pointer's UI input: raycast, press, click and drag.</summary>
     public class EventSystem
     {
-        public static EventSystem current { get; internal set; }
+        public static EventSystem current
+        {
+            get; internal set;
+        }
 
         PointerEventData m_Data;
         GameObject m_Click, m_Drag;
         bool m_Dragging;
 
-        public bool IsPointerOverGameObject() { return Raycast(Input.mousePosition) != null; }
+        public bool IsPointerOverGameObject()
+        {
+            return Raycast(Input.mousePosition) != null;
+        }
 
         /// <summary>The topmost raycast-target graphic under the screen point.</summary>
         public static GameObject Raycast(Vector2 screen)
         {
             var cam = Camera.main;
-            if (cam == null) return null;
+            if (cam == null)
+            {
+                return null;
+            }
             var world = cam.ScreenToWorldPoint(screen);
             var order = EngineHost.DrawOrder();
             var hit = Object.FindObjectsOfType<Graphic>()
@@ -150,17 +213,29 @@ namespace UnityEngine.EventSystems
         {
             for (var t = go == null ? null : go.transform; t != null; t = t.parent)
             {
-                if (t.gameObject.m_Components.OfType<T>().Any(c => Live(c))) return t.gameObject;
+                if (t.gameObject.m_Components.OfType<T>().Any(c => Live(c)))
+                {
+                    return t.gameObject;
+                }
             }
             return null;
         }
 
-        static bool Live(object c) { return !(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled; }
+        static bool Live(object c)
+        {
+            return !(c is Behaviour) || ((Behaviour)c).isActiveAndEnabled;
+        }
 
         static void Execute<T>(GameObject go, Action<T> call)
         {
-            if (!go) return;
-            foreach (var c in go.m_Components.OfType<T>().Where(c => Live(c)).ToList()) call(c);
+            if (!go)
+            {
+                return;
+            }
+            foreach (var c in go.m_Components.OfType<T>().Where(c => Live(c)).ToList())
+            {
+                call(c);
+            }
         }
 
         internal void Process()
@@ -174,7 +249,10 @@ namespace UnityEngine.EventSystems
                 m_Drag = Handler<IDragHandler>(hit);
                 m_Dragging = false;
             }
-            if (m_Data == null) return;
+            if (m_Data == null)
+            {
+                return;
+            }
             m_Data.position = pos;
             if (Input.GetMouseButton(0) && m_Drag != null)
             {
@@ -183,13 +261,19 @@ namespace UnityEngine.EventSystems
                     m_Dragging = true;
                     Execute<IBeginDragHandler>(m_Drag, h => h.OnBeginDrag(m_Data));
                 }
-                if (m_Dragging) Execute<IDragHandler>(m_Drag, h => h.OnDrag(m_Data));
+                if (m_Dragging)
+                {
+                    Execute<IDragHandler>(m_Drag, h => h.OnDrag(m_Data));
+                }
             }
             if (Input.GetMouseButtonUp(0))
             {
                 var data = m_Data;
                 m_Data = null;
-                if (m_Dragging) Execute<IEndDragHandler>(m_Drag, h => h.OnEndDrag(data));
+                if (m_Dragging)
+                {
+                    Execute<IEndDragHandler>(m_Drag, h => h.OnEndDrag(data));
+                }
                 else if (m_Click != null && Handler<IPointerClickHandler>(Raycast(pos)) == m_Click)
                 {
                     Execute<IPointerClickHandler>(m_Click, h => h.OnPointerClick(data));

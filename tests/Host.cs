@@ -31,7 +31,10 @@ public static class Host
     public static string Run(params string[] commands)
     {
         string output = "";
-        foreach (var c in commands) output = Program.Command(c);
+        foreach (var c in commands)
+        {
+            output = Program.Command(c);
+        }
         return output.Split('\n').Last(l => l.StartsWith("state:"));
     }
 }

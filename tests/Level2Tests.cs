@@ -13,7 +13,10 @@ public class Level2Tests
         for (int i = 1; i <= n; i++)
         {
             yield return "drag " + tool + " " + target + i + " " + hold;
-            if (rub) yield return "wait 0.5";
+            if (rub)
+            {
+                yield return "wait 0.5";
+            }
         }
         yield return "wait 1";
     }

@@ -16,7 +16,10 @@ public class Level4Tests
     public void RepairColourAndCloseReachMapLevel5()
     {
         StartRepair();
-        foreach (var t in Tools) Host.Run("drag " + t + " " + t + "Spot 4");
+        foreach (var t in Tools)
+        {
+            Host.Run("drag " + t + " " + t + "Spot 4");
+        }
         Assert.Contains("steps=11111", Host.Run("wait 3"));
         Host.Run("click Color_1", "click btnDone", "wait 4");
         var state = Host.Run("click btnPresent", "wait 4");

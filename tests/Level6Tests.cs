@@ -7,7 +7,10 @@ public class Level6Tests
     {
         Host.Start("Level6");
         Host.Run("wait 8");
-        foreach (var t in new[] { "soap", "towel", "cream", "comb", "lotion" }) Host.Run("drag " + t + " " + t + "Spot 4");
+        foreach (var t in new[] { "soap", "towel", "cream", "comb", "lotion" })
+        {
+            Host.Run("drag " + t + " " + t + "Spot 4");
+        }
         Assert.Contains("steps=11111", Host.Run("wait 8"));
         Host.Run("click btnSkip", "wait 3");
         Assert.Contains("scene=MapPage", Host.Run("click btnPresent", "wait 25"));

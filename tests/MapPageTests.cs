@@ -26,7 +26,10 @@ public class MapPageTests
             for (int i = 0; i < nodes.childCount; i++)
             {
                 var n = nodes.GetChild(i);
-                if ((n.position - sign.position).magnitude < 0.01f && (seen.Count == 0 || seen[seen.Count - 1] != n.name)) seen.Add(n.name);
+                if ((n.position - sign.position).magnitude < 0.01f && (seen.Count == 0 || seen[seen.Count - 1] != n.name))
+                {
+                    seen.Add(n.name);
+                }
             }
             EngineHost.Step();
         }
