@@ -392,10 +392,7 @@ namespace UnityEngine
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
-        public abstract bool keepWaiting
-        {
-            get;
-        }
+        public abstract bool keepWaiting { get; }
 
         public object Current
         {
@@ -711,15 +708,9 @@ namespace UnityEngine
             }
         }
 
-        public static float time
-        {
-            get; internal set;
-        }
+        public static float time { get; internal set; }
 
-        public static int frameCount
-        {
-            get; internal set;
-        }
+        public static int frameCount { get; internal set; }
     }
 
     public static class Debug

@@ -23,28 +23,16 @@ namespace UnityEngine
             }
         }
 
-        public static string streamingAssetsPath
-        {
-            get; internal set;
-        }
+        public static string streamingAssetsPath { get; internal set; }
 
-        public static string persistentDataPath
-        {
-            get; internal set;
-        }
+        public static string persistentDataPath { get; internal set; }
     }
 
     public static class Screen
     {
-        public static int width
-        {
-            get; internal set;
-        }
+        public static int width { get; internal set; }
 
-        public static int height
-        {
-            get; internal set;
-        }
+        public static int height { get; internal set; }
     }
 
     public struct Touch
@@ -58,10 +46,7 @@ namespace UnityEngine
         internal static bool m_PendingDown, m_PendingUp;
         static bool m_Held, m_Down, m_Up;
 
-        public static bool multiTouchEnabled
-        {
-            get; set;
-        }
+        public static bool multiTouchEnabled { get; set; }
 
         public static Vector3 mousePosition
         {
@@ -201,10 +186,7 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture active
-        {
-            get; set;
-        }
+        public static RenderTexture active { get; set; }
 
         public RenderTexture(int width, int height, int depth)
         {
@@ -219,10 +201,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture
-        {
-            get; private set;
-        }
+        public Texture2D texture { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -232,10 +211,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Texture mainTexture
-        {
-            get; set;
-        }
+        public Texture mainTexture { get; set; }
 
         public void SetFloat(string property, float value)
         {
@@ -259,10 +235,7 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static int antiAliasing
-        {
-            get; set;
-        }
+        public static int antiAliasing { get; set; }
     }
 
     public class Camera : Behaviour
@@ -318,10 +291,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying
-        {
-            get; private set;
-        }
+        public bool isPlaying { get; private set; }
 
         public void Play()
         {
@@ -337,10 +307,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         /// <summary>The state last played (the stand-in's own, as nothing is animated).</summary>
-        public string playingState
-        {
-            get; private set;
-        }
+        public string playingState { get; private set; }
 
         public void Play(string stateName)
         {
@@ -375,10 +342,7 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        public static float volume
-        {
-            get; set;
-        }
+        public static float volume { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -456,10 +420,7 @@ namespace UnityEngine
             return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
         }
 
-        public string error
-        {
-            get; private set;
-        }
+        public string error { get; private set; }
 
         // As a download, it is done from the next frame on.
         public bool isDone

@@ -177,10 +177,7 @@ namespace UnityEngine.EventSystems
     /// <summary>The one pointer's UI input: raycast, press, click and drag.</summary>
     public class EventSystem
     {
-        public static EventSystem current
-        {
-            get; internal set;
-        }
+        public static EventSystem current { get; internal set; }
 
         PointerEventData m_Data;
         GameObject m_Click, m_Drag;
