@@ -138,9 +138,13 @@ public static class Level5Scene
         p.penIcons = Icons("PenIcons", c, "Item_", 0, 6, 0, p.ChangePenColor, "Color", true);
         p.stickerIcons = Icons("StickerIcons", c, "Sticker_", 1, 6, 2, p.AddSticker, "Icon", true);
         p.bgColorIcons = Icons("BgColorIcons", c, "Bg_", 1, 5, 0, p.ChangeBgColor, "Color", true);
+        var group = Build.Add<ToggleGroup>(p.bgColorIcons);
+        group.allowSwitchOff = true;
         foreach (Transform icon in p.bgColorIcons)
         {
-            icon.gameObject.AddComponent<Toggle>().graphic = Build.Image("Check", icon, 25, 25, 30, 30);
+            var toggle = icon.gameObject.AddComponent<Toggle>();
+            toggle.graphic = Build.Image("Check", icon, 25, 25, 30, 30);
+            toggle.group = group;
         }
         Build.Button("BtnPen", tools, 0, 300, () => p.ShowSecondBar(p.penIcons));
         Build.Button("BtnSticker", tools, 0, 150, () => p.ShowSecondBar(p.stickerIcons));

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: does Unity's part. Registers the scenes and prefabs, loads the first scene, then runs
-/// the commands read from standard input (wait, click, drag, show), printing what the engine logged
+/// the commands read from standard input (wait, click, drag, pinch, show), printing what the engine logged
 /// and a state line after each.
 /// </summary>
 public static class Program
@@ -81,6 +81,7 @@ public static class Program
                 break;
             case "click":
             case "drag":
+            case "pinch":
                 var from = Find(words[1]);
                 var to = words[0] == "drag" && words.Length > 2 ? Find(words[2]) : from;
                 if (from == null || to == null)
@@ -88,13 +89,20 @@ public static class Program
                     output.AppendLine("no active object named " + (from == null ? words[1] : words[2]));
                     break;
                 }
-                Press(ScreenPoint(from), ScreenPoint(to), words[0] == "drag" ? (words.Length > 3 ? float.Parse(words[3]) : 1f) : 0f);
+                if (words[0] == "pinch")
+                {
+                    Pinch(ScreenPoint(from), float.Parse(words[2]), float.Parse(words[3]));
+                }
+                else
+                {
+                    Press(ScreenPoint(from), ScreenPoint(to), words[0] == "drag" ? (words.Length > 3 ? float.Parse(words[3]) : 1f) : 0f);
+                }
                 break;
             case "show":
                 output.Append(words.Length > 1 ? Describe(words[1]) : ListInputs());
                 break;
             default:
-                output.AppendLine("unknown command: " + words[0] + " (wait S, click NAME, drag NAME TARGET [S], show [NAME])");
+                output.AppendLine("unknown command: " + words[0] + " (wait S, click NAME, drag NAME TARGET [S], pinch NAME PIXELS DEGREES, show [NAME])");
                 break;
         }
         foreach (var log in EngineHost.Logs)
@@ -141,6 +149,31 @@ public static class Program
             EngineHost.Run(seconds);
         }
         EngineHost.PointerUp();
+        EngineHost.Step();
+    }
+
+    /// <summary>
+    /// Presses at, then a second finger beside it; moves the two about their middle in ten frames so
+    /// that their distance grows by pixels and their line turns by degrees; then lifts both.
+    /// </summary>
+    public static void Pinch(Vector2 at, float pixels, float degrees)
+    {
+        float start = Math.Max(100, 100 - pixels);
+        var middle = at - new Vector2(start / 2, 0);
+        EngineHost.PointerDown(at);
+        EngineHost.Step();
+        var half = Vector2.zero;
+        for (int i = 0; i <= 10; i++)
+        {
+            float angle = degrees * Mathf.Deg2Rad * i / 10f;
+            half = new Vector2((float)Math.Cos(angle), (float)Math.Sin(angle)) * ((start + pixels * i / 10f) / 2);
+            EngineHost.PointerMove(middle + half);
+            EngineHost.SecondFinger(middle - half, true);
+            EngineHost.Step();
+        }
+        EngineHost.PointerUp();
+        EngineHost.SecondFinger(middle - half, false);
+        EngineHost.Step();
         EngineHost.Step();
     }
 

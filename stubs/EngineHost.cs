@@ -115,6 +115,13 @@ namespace UnityEngine
             Input.m_PendingUp = true;
         }
 
+        /// <summary>Puts a second finger down at screen, or moves it there, or lifts it.</summary>
+        public static void SecondFinger(Vector2 screen, bool down)
+        {
+            Input.m_SecondPosition = screen;
+            Input.m_SecondPressed = down;
+        }
+
         public static void Run(float seconds)
         {
             for (int i = 0, n = (int)Math.Round(seconds / FrameTime); i < n; i++)

@@ -1,5 +1,5 @@
-// Stand-in for Unity's runtime services (UnityEngine, UnityEngine.SceneManagement): application, screen,
-// input, PlayerPrefs, WWW, Resources, scenes, camera, 2D colliders, and pictures, particles, animation
+// Stand-in for Unity's runtime services (UnityEngine, UnityEngine.SceneManagement): application and
+// screen of a phone, touch input, PlayerPrefs, WWW, Resources, scenes, camera, 2D colliders, and pictures, particles, animation
 // and audio as plain state (nothing is drawn or sounds).
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        WindowsPlayer, IPhonePlayer, Android
+        IPhonePlayer, Android
     }
 
     public static class Application
@@ -19,7 +19,7 @@ namespace UnityEngine
         {
             get
             {
-                return RuntimePlatform.WindowsPlayer;
+                return RuntimePlatform.Android;
             }
         }
 
@@ -42,9 +42,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static Vector2 m_Position;
-        internal static bool m_PendingDown, m_PendingUp;
-        static bool m_Held, m_Down, m_Up;
+        internal static Vector2 m_Position, m_SecondPosition;
+        internal static bool m_PendingDown, m_PendingUp, m_SecondPressed;
+        static bool m_Held, m_Down, m_Up, m_SecondHeld, m_SecondUp;
 
         public static bool multiTouchEnabled { get; set; }
 
@@ -60,15 +60,26 @@ namespace UnityEngine
         {
             get
             {
-                return 0;
+                return touches.Length;
             }
         }
 
+        // The fingers down, the pointer first; a finger is still there in the frame it lifts. With
+        // multiTouchEnabled off only the first one counts, as on a device.
         public static Touch[] touches
         {
             get
             {
-                return new Touch[0];
+                var fingers = new List<Touch>();
+                if (m_Held || m_Up)
+                {
+                    fingers.Add(new Touch { position = m_Position });
+                }
+                if (m_SecondHeld || m_SecondUp)
+                {
+                    fingers.Add(new Touch { position = m_SecondPosition });
+                }
+                return fingers.Take(multiTouchEnabled ? 2 : 1).ToArray();
             }
         }
 
@@ -91,6 +102,7 @@ namespace UnityEngine
         {
             m_Position = Vector2.zero;
             m_PendingDown = m_PendingUp = m_Held = m_Down = m_Up = false;
+            m_SecondPressed = m_SecondHeld = m_SecondUp = false;
             multiTouchEnabled = false;
         }
 
@@ -106,6 +118,8 @@ namespace UnityEngine
             {
                 m_Held = false;
             }
+            m_SecondUp = m_SecondHeld && !m_SecondPressed;
+            m_SecondHeld = m_SecondPressed;
             m_PendingDown = false;
             if (!m_Down)
             {

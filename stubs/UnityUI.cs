@@ -120,6 +120,7 @@ namespace UnityEngine.UI
 
         bool m_IsOn;
         public Graphic graphic;
+        public ToggleGroup group;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public bool isOn
@@ -130,11 +131,20 @@ namespace UnityEngine.UI
             }
             set
             {
-                if (value == m_IsOn)
+                // In a group one toggle at most is on, and without allowSwitchOff the one on stays on.
+                if (value == m_IsOn || (!value && group && !group.allowSwitchOff))
                 {
                     return;
                 }
                 m_IsOn = value;
+                if (value && group)
+                {
+                    foreach (var other in Object.FindObjectsOfType<Toggle>().Where(t => t.group == group && t.m_IsOn && t != this))
+                    {
+                        other.m_IsOn = false;
+                        other.onValueChanged.Invoke(false);
+                    }
+                }
                 onValueChanged.Invoke(value);
             }
         }
@@ -143,6 +153,11 @@ namespace UnityEngine.UI
         {
             isOn = !isOn;
         }
+    }
+
+    public class ToggleGroup : Behaviour
+    {
+        public bool allowSwitchOff;
     }
 }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Level5Tests
@@ -41,6 +42,35 @@ public class Level5Tests
         Host.Start("Level5");
         Run(Clean.Take(1).ToArray(), Floor, Enumerable.Repeat("click Icon", 21).ToArray());
         Assert.Equal(20, Object.FindObjectOfType<FloorPaintPopupController>().stickerContainer.childCount);
+    }
+
+    [Fact]
+    public void TwoFingersScaleAndTurnAStickerWithinLimitsAndLiftingEndsTheGesture()
+    {
+        Host.Start("Level5");
+        Run(Clean.Take(1).ToArray(), Floor, new[] { "click Sticker_3", "pinch Sticker_3 40 30" });
+        var sticker = Program.Find("Sticker_3").transform;
+        Assert.Equal(140f, sticker.localScale.x, 1);
+        Assert.Equal(30f, sticker.localEulerAngles.z, 1);
+        Host.Run("pinch Sticker_3 1000 0");
+        Assert.Equal(300f, sticker.localScale.x);
+        Host.Run("pinch Sticker_3 -1000 0");
+        Assert.Equal(70f, sticker.localScale.x);
+        Host.Run("drag Sticker_3 BtnPen");
+        Assert.False(sticker);
+    }
+
+    [Fact]
+    public void TheBackgroundColoursAreOneChoiceThatClearUndoes()
+    {
+        Host.Start("Level5");
+        Run(Clean.Take(1).ToArray(), Floor, new[] { "click BtnBg", "wait 1.2", "click Bg_2", "click Bg_3" });
+        var paint = Object.FindObjectOfType<FloorPaintPopupController>();
+        var toggles = paint.bgColorIcons.GetComponentsInChildren<Toggle>();
+        Assert.Equal(new[] { false, false, true, false, false }, toggles.Select(t => t.isOn));
+        Host.Run("click BtnClear", "wait 1");
+        Assert.All(toggles, t => Assert.False(t.isOn));
+        Assert.Equal(Color.white, paint.bg.color);
     }
 
     [Fact]
