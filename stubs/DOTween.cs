@@ -289,7 +289,6 @@ namespace DG.Tweening
             {
                 t.ease = ease;
             }
-
             return t;
         }
 
