@@ -49,9 +49,9 @@ public class FreshenupUIController : MonoBehaviour {
 	{
 		m_HandTipQue.Kill ();
 		handTip.gameObject.SetActive (true);
-		// Reset to opaque before the new sequence starts, in case an earlier loop was killed
-		// partway through its fade-out.
-		handTip.GetComponentInChildren<Image> ().color = Color.white;
+		// Reset to transparent before the new sequence starts, so that it fades in, also when an
+		// earlier loop was killed partway.
+		handTip.GetComponentInChildren<Image> ().color = new Color (1f, 1f, 1f, 0f);
 		handTip.position = startPos;
 		// Moved to last sibling so the hand draws above the rest of the UI.
 		handTip.transform.SetAsLastSibling ();

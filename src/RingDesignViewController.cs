@@ -311,7 +311,7 @@ public class RingDesignViewController : BaseView
 	}
 
 	void OnTool2Back(UGUIDrag drager){
-        drager.OnTweenOverAction -= OnTool1Back;
+        drager.OnTweenOverAction -= OnTool2Back;
 		if(!RingDesignManager.Instance.STEP_2){
 			RingDesignManager.Instance.STEP_2 = true;
 			RingDesignManager.Instance.quanpingParticle.Play();
@@ -423,7 +423,7 @@ public class RingDesignViewController : BaseView
 	}
 
 	void OnTool4Back(UGUIDrag drager){
-        drager.OnTweenOverAction -= OnTool6Back;
+        drager.OnTweenOverAction -= OnTool4Back;
 		if(!RingDesignManager.Instance.STEP_4){
 			RingDesignManager.Instance.STEP_4 = true;
 			RingDesignManager.Instance.quanpingParticle.Play();

@@ -41,6 +41,8 @@ public class StoryPageManager : GamePageManager
 
     private int m_Step = 1;
 
+    private int m_SkipStep;
+
     protected override void Init()
     {
         // Keep the materials' original textures so OnDisable can restore them; the shared
@@ -104,7 +106,7 @@ public class StoryPageManager : GamePageManager
     private void ShowSkip()
     {
         btnSkip.gameObject.SetActive(true);
-        btnSkip.DOKill();
+        btnSkip.transform.DOKill();
         // The skip button takes no taps until its pop-in ends, so a tap cannot land mid-animation.
         btnSkip.raycastTarget = false;
         btnSkip.transform.localScale = Vector3.zero;
@@ -117,7 +119,7 @@ public class StoryPageManager : GamePageManager
 
     private void HideSkipAndText()
     {
-        btnSkip.DOKill();
+        btnSkip.transform.DOKill();
         btnSkip.transform.localScale = Vector3.zero;
         btnSkip.gameObject.SetActive(false);
         txtTop.gameObject.SetActive(false);
@@ -224,12 +226,19 @@ public class StoryPageManager : GamePageManager
     public void OnClickSkip()
     {
         btnSkip.raycastTarget = false;
+        m_SkipStep = m_Step;
         // The 0.6 s delay lets the tap sound and feedback play before the page changes.
         Invoke("Skip", 0.6f);
     }
 
     private void Skip()
     {
+        // A page that started during the delay is not skipped.
+        if (m_SkipStep != m_Step)
+        {
+            return;
+        }
+
         if (m_Step == 1)
         {
             // Stops the running page's timers so it cannot start the next page a second time.
@@ -257,6 +266,11 @@ public class StoryPageManager : GamePageManager
         if (m_currTex)
         {
             DestroyImmediate(m_currTex);
+        }
+
+        if (txtTop && txtTop.texture)
+        {
+            DestroyImmediate(txtTop.texture);
         }
     }
 

@@ -19,7 +19,10 @@ public class StoryPageTests
     {
         Host.Start("StoryPage");
         var page = Object.FindObjectOfType<StoryPageManager>();
-        Host.Run("wait 10", "click btnSkip", "wait 2");
+        Host.Run("wait 10", "click btnSkip", "wait 0.8");
+        // Page 2 has started and its skip is not shown yet: page 1's skip tweens are gone.
+        Assert.Equal(Vector3.zero, page.btnSkip.transform.localScale);
+        Host.Run("wait 1.2");
         var tex = page.page2Mat.mainTexture;
         Assert.Null(Program.Find("page1"));
         Assert.Equal("animation", page.page2.AnimationName);
