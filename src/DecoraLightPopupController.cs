@@ -12,7 +12,7 @@ public class DecoraLightPopupController : BasePopUp
 	private Image m_Top;
 	private Image m_Bottom;
 	private Transform m_Parts;
-	private Transform m_BottomPosints;
+	private Transform m_BottomPoints;
 	private int m_Count;
 	private string m_StyleIndex;
 	private int m_LoadCount;
@@ -31,19 +31,18 @@ public class DecoraLightPopupController : BasePopUp
 	protected override void OnUnlockContents()
 	{
 		base.OnUnlockContents();
-		ToolIconButton[] componentsInChildren = styles.GetComponentsInChildren<ToolIconButton>(true);
-		foreach (ToolIconButton toolIconButton in componentsInChildren)
+		foreach (ToolIconButton icon in styles.GetComponentsInChildren<ToolIconButton>(true))
 		{
-			toolIconButton.Unlock(false);
+			icon.Unlock(false);
 		}
 	}
 
 	private IEnumerator Init()
 	{
 		yield return new WaitForSeconds(0.5f);
-		if ((bool)styles)
+		if (styles)
 		{
-			UnityEngine.Object.Destroy(styles.gameObject);
+			Destroy(styles.gameObject);
 		}
 		bgKuang.gameObject.SetActive(true);
 		m_Parts.parent.gameObject.SetActive(true);
@@ -54,10 +53,10 @@ public class DecoraLightPopupController : BasePopUp
 			Transform child = m_Parts.GetChild(i);
 			// Each piece flies to the BottomPart child with the same name, so the names under
 			// Parts and BottomPart must match.
-			Transform transform = m_BottomPosints.Find(child.name);
-			child.DOLocalMove(transform.localPosition, 2f).SetEase(Ease.InOutQuart);
-			child.DOScale(transform.localScale, 2f);
-			child.DOLocalRotate(transform.localEulerAngles, 2f, RotateMode.FastBeyond360);
+			Transform bottomPart = m_BottomPoints.Find(child.name);
+			child.DOLocalMove(bottomPart.localPosition, 2f).SetEase(Ease.InOutQuart);
+			child.DOScale(bottomPart.localScale, 2f);
+			child.DOLocalRotate(bottomPart.localEulerAngles, 2f, RotateMode.FastBeyond360);
 			// Dragging stays off during the 2 second scatter and is turned back on after the wait
 			// that follows.
 			child.GetComponent<UGUIDrag>().enabled = false;
@@ -65,8 +64,8 @@ public class DecoraLightPopupController : BasePopUp
 		yield return new WaitForSeconds(2f);
 		for (int j = 0; j < m_Parts.childCount; j++)
 		{
-			Transform child2 = m_Parts.GetChild(j);
-			child2.GetComponent<UGUIDrag>().enabled = true;
+			Transform child = m_Parts.GetChild(j);
+			child.GetComponent<UGUIDrag>().enabled = true;
 		}
 		handTip.gameObject.SetActive(true);
 		handTip.DOAnchorPos(new Vector2(40f, 137f), 2f).SetLoops(-1, LoopType.Restart);
@@ -79,29 +78,29 @@ public class DecoraLightPopupController : BasePopUp
 		m_StyleIndex = index;
 		// Input stays blocked until the last sprite load calls back.
 		BlockLayer.Show("BlockLayer2");
-		Transform transform = container.Find("Select" + index);
-		m_Top = transform.Find("Top").GetComponent<Image>();
-		m_Bottom = transform.Find("Bottom").GetComponent<Image>();
-		m_Parts = transform.Find("Parts");
-		m_BottomPosints = transform.Find("BottomPart");
+		Transform select = container.Find("Select" + index);
+		m_Top = select.Find("Top").GetComponent<Image>();
+		m_Bottom = select.Find("Bottom").GetComponent<Image>();
+		m_Parts = select.Find("Parts");
+		m_BottomPoints = select.Find("BottomPart");
 		// Style "1" has four draggable parts and every other style has five. Two more sprites are
 		// then loaded, one for the bottom and one for the top.
-		int num = ((index == "1") ? 4 : 5);
+		int partCount = index == "1" ? 4 : 5;
 		// This counts down in LoadCallback, so Init starts only after every part, bottom and top
 		// sprite has called back. For style "1" it starts at 6.
-		m_LoadCount = num + 2;
+		m_LoadCount = partCount + 2;
 		for (int i = 1; i <= m_LoadCount; i++)
 		{
 			string url = "Level5/decoalight/part/Debris_5_" + index + "_" + i + ".png";
-			if (i <= num)
+			if (i <= partCount)
 			{
 				StartCoroutine(LoadSpriteAndReplace(url, m_Parts.Find("Part" + i).GetComponent<Image>(), LoadCallback));
 			}
-			else if (i == num + 1)
+			else if (i == partCount + 1)
 			{
 				StartCoroutine(LoadSpriteAndReplace(url, m_Bottom, LoadCallback));
 			}
-			else if (i == num + 2)
+			else if (i == partCount + 2)
 			{
 				StartCoroutine(LoadSpriteAndReplace(url, m_Top, LoadCallback));
 			}
@@ -120,29 +119,29 @@ public class DecoraLightPopupController : BasePopUp
 
 	public void OnPartHover(CollisionTriggerTool tool)
 	{
-		Transform transform = tool.transform;
-		Transform transform2 = tool.currentCollider.transform;
-		transform.DOMove(transform2.position, 0.5f);
-		transform.DOScale(Vector3.one * 1.2f, 0.5f).SetDelay(0.5f);
+		Transform part = tool.transform;
+		Transform target = tool.currentCollider.transform;
+		part.DOMove(target.position, 0.5f);
+		part.DOScale(Vector3.one * 1.2f, 0.5f).SetDelay(0.5f);
 		AudioManager.Instance.PlaySoundEffect("UI/Click", 1f, 0f);
-		transform.DOScale(Vector3.one, 1.5f).SetDelay(1f).SetEase(Ease.InBack);
+		part.DOScale(Vector3.one, 1.5f).SetDelay(1f).SetEase(Ease.InBack);
 		// The extra 720 degrees on z gives two full spins before the piece settles at the target's
 		// rotation. FastBeyond360 keeps those turns instead of taking the shortest path.
-		transform.DOLocalRotate(transform2.localEulerAngles + new Vector3(0f, 0f, 720f), 1.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuart)
+		part.DOLocalRotate(target.localEulerAngles + new Vector3(0f, 0f, 720f), 1.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutQuart)
 			.SetDelay(1f)
 			.OnComplete(delegate
 			{
 				tool.drager.dragTarget.SetParent(tool.drager.prevParent);
-				PartyDecoaManager.Instance.togetherParticle.transform.position = transform2.position;
+				PartyDecoaManager.Instance.togetherParticle.transform.position = target.position;
 				PartyDecoaManager.Instance.togetherParticle.Play();
 				AudioManager.Instance.PlaySoundEffect("UI/shiny", 1f, 0f);
 				m_Count++;
 				// The lamp counts as whole when placed parts equal the BottomPart children. This
 				// assumes there is one target under BottomPart for each piece under Parts.
-				if (m_Count == m_BottomPosints.childCount)
+				if (m_Count == m_BottomPoints.childCount)
 				{
-					UnityEngine.Object.Destroy(m_Parts.gameObject);
-					UnityEngine.Object.Destroy(m_Bottom.gameObject);
+					Destroy(m_Parts.gameObject);
+					Destroy(m_Bottom.gameObject);
 					m_Top.gameObject.SetActive(true);
 					BlockLayer.Show("BlockLayer2");
 					StartCoroutine(Complete());
@@ -150,9 +149,9 @@ public class DecoraLightPopupController : BasePopUp
 			});
 		// The collider, drag component and tool are removed right away, so a placed piece cannot
 		// be hovered or dragged again while its tween runs.
-		UnityEngine.Object.Destroy(tool.currentCollider);
-		UnityEngine.Object.Destroy(tool.drager);
-		UnityEngine.Object.Destroy(tool);
+		Destroy(tool.currentCollider);
+		Destroy(tool.drager);
+		Destroy(tool);
 	}
 
 	private IEnumerator Complete()
@@ -178,15 +177,14 @@ public class DecoraLightPopupController : BasePopUp
 		GamePageManager.gamePageInstance.ResetSoundRandCount();
 		// Loaded sprites and textures are destroyed only if the pieces were still on screen, which
 		// means the popup closed before the lamp was finished.
-		if ((bool)m_Parts && m_Parts.parent.gameObject.activeSelf)
+		if (m_Parts && m_Parts.parent.gameObject.activeSelf)
 		{
-			Image[] componentsInChildren = m_Parts.GetComponentsInChildren<Image>();
-			foreach (Image image in componentsInChildren)
+			foreach (Image image in m_Parts.GetComponentsInChildren<Image>())
 			{
-				if ((bool)image.sprite)
+				if (image.sprite)
 				{
-					UnityEngine.Object.DestroyImmediate(image.sprite.texture);
-					UnityEngine.Object.DestroyImmediate(image.sprite);
+					DestroyImmediate(image.sprite.texture);
+					DestroyImmediate(image.sprite);
 				}
 			}
 		}
