@@ -201,13 +201,13 @@ public class RingDesignViewController : BaseView
 
 	public void OnTool1Hover(CollisionTriggerTool tool)
 	{
-		Vector3 contriburOffset = tool.drager.orginToTriggerOffset;
+		Vector3 triggerOffset = tool.drager.orginToTriggerOffset;
 
 		tool.SetDragEnable(false);
 		Transform dragTarget = tool.drager.dragTarget;
 
 		var sequence = DOTween.Sequence();
-		sequence.Append(dragTarget.DOMove(tool.currentCollider.transform.position + contriburOffset, 0.2f));
+		sequence.Append(dragTarget.DOMove(tool.currentCollider.transform.position + triggerOffset, 0.2f));
 		// Each rotation target reads localEulerAngles.z while the sequence is being built, before
 		// anything plays. So every swing is ±15 degrees around the starting angle rather than
 		// adding up, and the last step returns to that angle.
@@ -271,11 +271,11 @@ public class RingDesignViewController : BaseView
 
 	public void OnTool2Hover(CollisionTriggerTool tool)
 	{
-		Vector3 contriburOffset = tool.drager.orginToTriggerOffset;
+		Vector3 triggerOffset = tool.drager.orginToTriggerOffset;
 		// The collider needs children named "p1" and "p2". The weld moves from p1 to p2, shifted
 		// by the drag offset.
-		Vector3 startPoint = tool.currentCollider.transform.Find ("p1").position + contriburOffset;
-		Vector3 targetPoint = tool.currentCollider.transform.Find ("p2").position + contriburOffset;
+		Vector3 startPoint = tool.currentCollider.transform.Find ("p1").position + triggerOffset;
+		Vector3 targetPoint = tool.currentCollider.transform.Find ("p2").position + triggerOffset;
 
 		tool.SetDragEnable(false);
 		Transform dragTarget = tool.drager.dragTarget;
@@ -365,20 +365,20 @@ public class RingDesignViewController : BaseView
 
 	public void OnTool6Hover(CollisionTriggerTool tool)
 	{
-		SpriteRenderer sr1 = tool.currentCollider.GetComponent<SpriteRenderer> ();
-		SpriteRenderer tr = sr1.transform.parent.GetComponent<SpriteRenderer> ();
-		Color color = sr1.color;
+		SpriteRenderer sr = tool.currentCollider.GetComponent<SpriteRenderer> ();
+		SpriteRenderer parentSr = sr.transform.parent.GetComponent<SpriteRenderer> ();
+		Color color = sr.color;
 		// Alpha drops by 0.02 per hover call, and the parent sprite gets the same colour. From
 		// fully opaque, the spot clears after about 45 calls.
 		color.a -= 0.02f;
-		sr1.color = color;
-		tr.color = color;
+		sr.color = color;
+		parentSr.color = color;
 		if (color.a < 0.1f) {
-			RingDesignManager.Instance.togetherParticle.transform.position = sr1.transform.position;
+			RingDesignManager.Instance.togetherParticle.transform.position = sr.transform.position;
 			RingDesignManager.Instance.togetherParticle.Play ();
 			AudioManager.Instance.PlaySoundEffect ("UI/shiny", 1f, 0);
 			// Destroying the parent also removes the hovered child collider.
-			Destroy (tr.gameObject);
+			Destroy (parentSr.gameObject);
 			m_tool6Count++;
 			if(m_tool6Count == 4){
                 tool.drager.OnTweenOverAction -= OnTool6Back;
@@ -434,13 +434,13 @@ public class RingDesignViewController : BaseView
 
 	public void onTool5Hover(CollisionTriggerTool tool)
 	{
-		Vector3 contriburOffset = tool.drager.orginToTriggerOffset;
+		Vector3 triggerOffset = tool.drager.orginToTriggerOffset;
 
 		tool.SetDragEnable(false);
 		Transform dragTarget = tool.drager.dragTarget;
 
 		var sequence = DOTween.Sequence();
-		sequence.Append(dragTarget.DOMove(tool.currentCollider.transform.position + contriburOffset, 0.2f));
+		sequence.Append(dragTarget.DOMove(tool.currentCollider.transform.position + triggerOffset, 0.2f));
 		sequence.AppendInterval (1.1f);
 		sequence.Play();
 
@@ -465,7 +465,6 @@ public class RingDesignViewController : BaseView
 			if(m_tool5Count == 5){
                 tool.drager.OnTweenOverAction -= OnTool5Back;
 				tool.drager.OnTweenOverAction += OnTool5Back;
-				tool.startDragVoicePath = null;
 				tool.startDragVoicePath = null;
 			}
 			BlockLayer.Remove ();
@@ -533,13 +532,13 @@ public class RingDesignViewController : BaseView
 		rightMediumDiamod.sprite = leftmediumDiamod.sprite;
 		// Medium gems cover holes 2 and 4. The null checks let repeated picks run after the holes
 		// are gone.
-		Transform holdTr = ring.transform.Find ("Hole2");
-		if (holdTr) {
-			Destroy (holdTr.gameObject);
+		Transform holeTr = ring.transform.Find ("Hole2");
+		if (holeTr) {
+			Destroy (holeTr.gameObject);
 		}
-		holdTr = ring.transform.Find ("Hole4");
-		if (holdTr) {
-			Destroy (holdTr.gameObject);
+		holeTr = ring.transform.Find ("Hole4");
+		if (holeTr) {
+			Destroy (holeTr.gameObject);
 		}
 		GamePageManager.gamePageInstance.SetSounds (m_DecoraSoundEffect);
 		GamePageManager.gamePageInstance.PlayRandomSound ();
@@ -556,13 +555,13 @@ public class RingDesignViewController : BaseView
 		rightSmallDiamod.sprite = leftSmallDiamod.sprite;
 		// Small gems cover holes 1 and 5. As with the medium gems, the holes are removed on the
 		// first pick.
-		Transform holdTr = ring.transform.Find ("Hole1");
-		if (holdTr) {
-			Destroy (holdTr.gameObject);
+		Transform holeTr = ring.transform.Find ("Hole1");
+		if (holeTr) {
+			Destroy (holeTr.gameObject);
 		}
-		holdTr = ring.transform.Find ("Hole5");
-		if (holdTr) {
-			Destroy (holdTr.gameObject);
+		holeTr = ring.transform.Find ("Hole5");
+		if (holeTr) {
+			Destroy (holeTr.gameObject);
 		}
 		GamePageManager.gamePageInstance.SetSounds (m_DecoraSoundEffect);
 		GamePageManager.gamePageInstance.PlayRandomSound ();
