@@ -49,7 +49,7 @@ public class CarRepairManager : GamePageManager {
 		mask.color = new Color (1f, 1f, 1f, 0f);
 		mask.DOFade (1f, 0.5f).OnComplete(()=> {
 			Destroy(storyController.gameObject);
-			viewController.gameObject.gameObject.SetActive(true);
+			viewController.gameObject.SetActive(true);
 			// Subscribed before StartPreLoad so the callback is in place even if preloading
 			// finishes straight away.
 			viewController.OnPreloaded += () => {

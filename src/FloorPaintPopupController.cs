@@ -167,7 +167,7 @@ public class FloorPaintPopupController : BasePopUp
 				// finger movement from then on.
 				if(!isTwoFinger)
 					lastDistance = newdistance;
-				float movedScale = (newdistance - lastDistance) * 1.0f; //前后两次距离的差值  
+				float movedScale = newdistance - lastDistance; //前后两次距离的差值  
 				m_SelectedSticker.transform.localScale += new Vector3(movedScale, movedScale, 0);
 				// Keeps the scale between 70 and 300. It starts at 100 when added.
 				if(m_SelectedSticker.transform.localScale.x < 70)

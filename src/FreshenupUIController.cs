@@ -29,11 +29,11 @@ public class FreshenupUIController : MonoBehaviour {
 	{
 		// Passing true includes inactive buttons, so locked tools not currently shown are unlocked
 		// as well.
-		var btns = firstBar.GetComponentsInChildren<BaseTool>(true);
-		foreach (var i in btns) {
-			if(i.iapShopType == IapPopUp.IapShopType.Full_Level)
+		var tools = firstBar.GetComponentsInChildren<BaseTool>(true);
+		foreach (var tool in tools) {
+			if(tool.iapShopType == IapPopUp.IapShopType.Full_Level)
 			{
-				i.Unlock();
+				tool.Unlock();
 			}
 		}
 	}
@@ -45,7 +45,7 @@ public class FreshenupUIController : MonoBehaviour {
 		handTip.gameObject.SetActive (false);
 	}
 
-	public void ShowHandTip(Vector3 startPos,Vector3 endPos,float during)
+	public void ShowHandTip(Vector3 startPos,Vector3 endPos,float duration)
 	{
 		m_HandTipQue.Kill ();
 		handTip.gameObject.SetActive (true);
@@ -58,7 +58,7 @@ public class FreshenupUIController : MonoBehaviour {
 
 		m_HandTipQue = DOTween.Sequence ();
 		m_HandTipQue.Append (handTip.GetComponentInChildren<Image> ().DOFade (1f, 0.2f));
-		m_HandTipQue.Append (handTip.DOMove (endPos, during).SetEase(Ease.OutSine));
+		m_HandTipQue.Append (handTip.DOMove (endPos, duration).SetEase(Ease.OutSine));
 		m_HandTipQue.Append (handTip.GetComponentInChildren<Image> ().DOFade (0f, 0.2f));
 		m_HandTipQue.AppendInterval (0.2f);
 		// -1 loops forever. Only HideHandTip or the next ShowHandTip stops it.

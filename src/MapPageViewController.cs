@@ -120,14 +120,14 @@ public class MapPageViewController : MonoBehaviour
         MapPageManager.Instance.togetherParticle.transform.position = evt.pointerOnObject.transform.GetChild(0).position;
         MapPageManager.Instance.togetherParticle.Play();
         var s = DOTween.Sequence();
-        var orginS = new Vector3(0.5f, 0.5f, 1f);
+        var originScale = new Vector3(0.5f, 0.5f, 1f);
         var dis = 0.13f;
         var duration = 0.5f;
         // Squash and stretch around 0.5: 0.63x0.37, then 0.37x0.63, then back, taking 0.125 +
         // 0.125 + 0.167 s.
-        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(orginS.x + dis, orginS.y - dis, 1f), duration / 4));
-        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(orginS.x - dis, orginS.y + dis, 1f), duration / 4));
-        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(orginS.x, orginS.y, 1f), duration / 3));
+        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(originScale.x + dis, originScale.y - dis, 1f), duration / 4));
+        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(originScale.x - dis, originScale.y + dis, 1f), duration / 4));
+        s.Append(evt.pointerOnObject.transform.DOScale(new Vector3(originScale.x, originScale.y, 1f), duration / 3));
         s.Play();
         if (m_NextLv == m_CurrentLv)
         {

@@ -32,15 +32,15 @@ public class MapUIController : MonoBehaviour
 
         // Stored "audio" is 1 for sound on, so the toggle is on when sound is muted.
         int audio = PlayerPrefs.GetInt("audio", 1);
-        btnSound.GetComponent<Toggle>().isOn = (audio == 0);
-        btnSound.GetComponent<Toggle>().onValueChanged.AddListener(OnAudioChange);
+        btnSound.isOn = (audio == 0);
+        btnSound.onValueChanged.AddListener(OnAudioChange);
     }
 
     private void OnAudioChange(bool flag)
     {
         AudioManager.Instance.PlaySoundEffect("UI/button_common");
         // Writing isOn here does not fire onValueChanged again because the value is unchanged.
-        btnSound.GetComponent<Toggle>().isOn = flag;
+        btnSound.isOn = flag;
         PlayerPrefs.SetInt("audio", flag ? 0 : 1);
         AudioListener.volume = flag ? 0 : 1;
         PlayerPrefs.Save();

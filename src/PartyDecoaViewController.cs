@@ -41,8 +41,6 @@ public class PartyDecoaViewController : BaseView {
     public TalkUIController talkController;
     public AudioClip storyBgMusic;
 
-    static TweenCallback jp;
-
     /// <summary>
     /// Indexed by the number after the last underscore in a colour button's name minus one, so
     /// names run _1 to _10 for these ten entries.

@@ -307,7 +307,7 @@ public class StoryPageManager : GamePageManager
                 DestroyImmediate(sr.texture, false);
             }
 
-            if ((www.error == null || www.error.Length == 0))
+            if (www.error == null || www.error.Length == 0)
             {
                 var tex = www.textureNonReadable;
                 tex.wrapMode = TextureWrapMode.Clamp;
